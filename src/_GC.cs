@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Steamworks;
 
 public class _GC : MonoBehaviour {
     private _AC _AC;
@@ -123,6 +122,7 @@ public class _GC : MonoBehaviour {
         DataManager.initializeSwitchDataStore();
         GameOptionsManager.Initialize();
         instance = this;
+        gameCamera = Camera.main;
         
         playerStatsManager = new PlayerStatsManager();
         playerStatsLoaded = false;
@@ -210,6 +210,10 @@ public class _GC : MonoBehaviour {
         fadeSpeed = 1f;
         StartCoroutine("loadSceneByString", "MainMenu");
         Destroy(GameObject.Find("LoadingText"), 1f);
+    }
+
+    public bool allLevelsBeaten(){
+        return playerStatsManager.getLevelTime(99) != 0;
     }
 
     public void collectibleObtained(int i){

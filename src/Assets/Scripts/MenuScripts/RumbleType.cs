@@ -1,0 +1,7 @@
+public enum RumbleType
+{
+    DEFAULT,
+    RESET,
+    UI_LIGHT,
+    UI_HEAVY
+}
