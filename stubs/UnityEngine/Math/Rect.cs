@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine's Rect (engine not rebuilt): a plain x, y, width, height box.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
+    }
+}

@@ -1,0 +1,100 @@
+// Shared by the tests: a fresh engine and data folder per test, the start's scenes, input through the Rewired stand-in.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter log = new StringWriter();
+    readonly TextWriter console = Console.Out;
+    protected readonly string dataPath;
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        Rewired.ReInput.Reset();
+        UnityEngine.Random.InitState(12345);
+        Screen.SetResolution(1920, 1080, true);
+        dataPath = Path.Combine(Path.GetTempPath(), "colorjumper-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("COLORJUMPER_DATA", dataPath);
+        Scenes.demoMode = Scenes.conventionMode = Scenes.noSteam = false;
+        Application.version = "1.06";
+        Console.SetOut(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Engine.Reset();
+        Rewired.ReInput.Reset();
+    }
+
+    protected static Rewired.Player pad { get { return Rewired.ReInput.players.GetPlayer(0); } }
+    protected static _GC gc { get { return _GC.instance; } }
+    protected static PlayerStats stats { get { return _GC.instance.playerStatsManager._currentStats; } }
+    protected static LevelController level { get { return UnityEngine.Object.FindObjectOfType<LevelController>(); } }
+    protected static PlayerController player { get { return level.playerScript; } }
+    protected static MenuController menu { get { return UnityEngine.Object.FindObjectOfType<MenuController>(); } }
+
+    // Boots "Init" as the start does and runs until the main menu is up.
+    protected void boot()
+    {
+        Scenes.register();
+        SceneManager.LoadSceneAsync("Init", LoadSceneMode.Additive);
+        until(() => gc && gc.mainMenuActive, 1500);
+    }
+
+    // A second start on the same data folder.
+    protected void restart()
+    {
+        Engine.Reset();
+        Rewired.ReInput.Reset();
+        boot();
+    }
+
+    protected static void frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+            Engine.Step();
+    }
+
+    protected static void until(Func<bool> condition, int maxFrames = 1000)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < maxFrames, "condition not reached in " + maxFrames + " frames");
+            Engine.Step();
+        }
+    }
+
+    // Holds "A" or "A+B" for n frames, then lets go for one frame.
+    protected static void hold(string actions, int n = 1)
+    {
+        string[] held = actions.Split('+');
+        foreach (string a in held)
+            pad.setButton(a, true);
+        pad.setAxis("Vertical", (Array.IndexOf(held, "UP") >= 0 ? 1 : 0) - (Array.IndexOf(held, "DOWN") >= 0 ? 1 : 0));
+        frames(n);
+        foreach (string a in held)
+            pad.setButton(a, false);
+        pad.setAxis("Vertical", 0);
+        frames(1);
+    }
+
+    // From the main menu, starts level n as SELECT does, and runs until the player can move.
+    protected static void playLevel(int n)
+    {
+        menu.unloadMenuAndLoadLevel(n);
+        until(() => level && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n), 600);
+    }
+
+    // Replaces the layout of level n (tests build their own rooms with the start's helpers).
+    protected static void layout(int n, Action build)
+    {
+        SceneManager.sceneBuilders[Scenes.levelName(n)] = build;
+    }
+}
