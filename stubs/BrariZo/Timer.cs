@@ -105,7 +105,10 @@ namespace BrariZo
             private void Update()
             {
                 foreach (Timer timer in timers.ToArray())
-                    timer.poll();
+                {
+                    try { timer.poll(); }
+                    catch (System.Exception e) { Debug.LogException(e); }
+                }
             }
 
             private void OnDestroy()
