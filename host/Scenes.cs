@@ -483,7 +483,7 @@ public static class Scenes
         GameObject levelSelect = go("LevelSelectBackground", null, 0, 0, 55);
         levelSelect.AddComponent<MeshRenderer>().sharedMaterial = menu.levelGlowActive;
         levelSelect.AddComponent<ParticleSystem>();
-        sprite("lockTile", null, 200, 0);
+        sprite("lockTile", menu.levelListHolder, 200, 0);
         text("skipTokens", "", null, 200, 0);
         anim("MenuVolumeControl", canvas);
         anim("MenuSFXControl", canvas);

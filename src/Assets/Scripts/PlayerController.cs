@@ -23,7 +23,7 @@ public class PlayerController : MonoBehaviour {
     [HideInInspector]
     public Bounds bounds3D;
     [HideInInspector]
-    public bool playerAirborne;
+    public bool playerAirborne = true;
     [HideInInspector]
     public bool hittingBeam;
     [HideInInspector]

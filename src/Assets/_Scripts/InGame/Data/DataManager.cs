@@ -38,6 +38,7 @@ public class DataManager
         }
         catch
         {      
+            if (fileStream != null) fileStream.Close();
             return default;
         }
     }
