@@ -70,7 +70,7 @@ public class LevelTests : GameTest
     // ---------- the jobs ----------
 
     [Fact]
-    public void job3_theStartLevelIsPlayedToItsGoal()
+    public void theStartLevelIsPlayedToItsGoal()
     {
         boot();
         hold("SELECT");
@@ -99,7 +99,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void job4_deathReloadsAndCountsResetDoesNotPauseSaves()
+    public void deathReloadsAndCountsResetDoesNotPauseSaves()
     {
         boot();
         room(0, 14, lc => Scenes.block("Black", C.black, -10, -2, 2, 1));
@@ -125,7 +125,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void job5_keyOpensItsLockAndTheCollectibleCountsAtTheWin()
+    public void keyOpensItsLockAndTheCollectibleCountsAtTheWin()
     {
         boot();
         room(0, 0, lc =>
@@ -144,7 +144,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void job13_replayRepeatsTheLevelAfterAWinAndADeath()
+    public void replayRepeatsTheLevelAfterAWinAndADeath()
     {
         boot();
         room(0, -8, lc => black(-12));
@@ -168,7 +168,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void job14_speedrunFromItsButtonToTheWinScreen()
+    public void speedrunFromItsButtonToTheWinScreen()
     {
         boot();
         room(0, -8, lc => black(-12));
@@ -203,7 +203,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void job15_ghostRecordedOnceBeatenAndReplayed()
+    public void ghostRecordedOnceBeatenAndReplayed()
     {
         boot();
         room(0, 0);
@@ -231,7 +231,7 @@ public class LevelTests : GameTest
     static Color textColor(string name) { return GameObject.Find(name).GetComponent<MeshRenderer>().sharedMaterials[0].color; }
 
     [Fact]
-    public void colourRules_matchingEdgeStopsOtherPassesBlackKillsLiftCarries()
+    public void matchingEdgeStopsOtherPassesBlackKillsLiftCarries()
     {
         boot();
         room(0, 14, lc =>

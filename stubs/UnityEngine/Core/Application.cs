@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer }
 
     public static class Application
     {
@@ -24,7 +24,6 @@ namespace UnityEngine
         public static string version = "1.06";
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool runInBackground;
-        public static bool isPlaying { get { return true; } }
 
         public static void Quit() { Engine.quitRequested = true; }
     }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour (engine not rebuilt): messages and coroutines
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -8,23 +7,16 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        internal int creation;                     // creation order among all components
 
         public Component() { }
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go == null ? null : go.transform; } }
         public override string name { get { return go == null ? base.name : go.name; } set { if (go == null) base.name = value; else go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -32,7 +24,6 @@ namespace UnityEngine
         public Behaviour() { }
 
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled { get { return enabled && go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -75,8 +66,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         static readonly List<MonoBehaviour> deferredAwakes = new List<MonoBehaviour>();
-        static int componentCount, building;
+        static int building;
         static SceneData loadingScene;
         static int phase;                            // step of the frame being run (1..9), 0 between frames
 
@@ -72,7 +72,6 @@ namespace UnityEngine
         internal static void Attach(GameObject go, Component c)
         {
             c.go = go;
-            c.creation = ++componentCount;
             go.components.Add(c);
             components.Add(c);
             if (c is MonoBehaviour b)

@@ -16,8 +16,6 @@ namespace UnityEngine
         internal bool asset;                       // set on a prefab root (Engine.Prefab): it and its children are never live
         internal SceneData ownScene;               // the scene of this object when it is a root
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -55,15 +53,12 @@ namespace UnityEngine
             Engine.ActivationChanged(before);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (type == typeof(Transform)) return transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, c);
@@ -83,14 +78,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-                if (c is T t) list.Add(t);
-            return list.ToArray();
         }
 
         // Depth first, this object first (whatever its activity), then the active children.

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Object (engine not rebuilt): names, ids, Destroy/Instantiate/Find and Unity's "destroyed == null" rule
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,8 +11,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-
-        public int GetInstanceID() { return instanceId; }
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -39,7 +36,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
 
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -48,11 +44,6 @@ namespace UnityEngine
             if (!IsNull(go)) go.transform.root.gameObject.ownScene = SceneManagement.SceneManager.DontDestroyScene;
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, position, rotation);
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -67,18 +58,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindLive(type).ToArray(); }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             List<Object> found = Engine.FindLive(typeof(T), true);
             return found.Count > 0 ? (T)found[0] : null;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            List<Object> found = Engine.FindLive(type, true);
-            return found.Count > 0 ? found[0] : null;
         }
     }
 }

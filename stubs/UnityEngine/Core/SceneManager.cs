@@ -19,12 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data == null ? null : data.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public bool IsValid() { return data != null; }
-
-        public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.data, b.data); }
-        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Scene s && s == this; }
-        public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
     }
 
     public static class SceneManager
@@ -55,8 +49,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
-
         public static Scene GetActiveScene() { return new Scene(ActiveSceneData); }
 
         public static Scene GetSceneByName(string name)
@@ -65,8 +57,6 @@ namespace UnityEngine.SceneManagement
                 if (s.name == name) return new Scene(s);
             return new Scene(null);
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
         // Built at the start of the next frame.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

@@ -90,10 +90,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -103,13 +99,9 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
         // In Unity's rule, Self space moves along the object's own axes: position += rotation * v.
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
@@ -117,8 +109,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -130,13 +120,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; (object)t != null; t = t.parentRaw)
-                if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
 
         // A descendant by name or path "a/b", inactive ones included.
         public Transform Find(string path)

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         // Grows the size by amount on every axis (negative shrinks).
         public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-        public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
         public void Encapsulate(Vector3 point)
         {
@@ -33,19 +32,11 @@ namespace UnityEngine
                       new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
         }
 
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-
         // Touching boxes intersect.
         public bool Intersects(Bounds b)
         {
             Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
             return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-        }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
 
         public static bool operator ==(Bounds a, Bounds b) => a.m_Center == b.m_Center && a.m_Extents == b.m_Extents;
@@ -54,6 +45,5 @@ namespace UnityEngine
         public bool Equals(Bounds o) => m_Center.Equals(o.m_Center) && m_Extents.Equals(o.m_Extents);
         public override bool Equals(object obj) => obj is Bounds b && Equals(b);
         public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
-        public override string ToString() => $"Center: {m_Center}, Extents: {m_Extents}";
     }
 }

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine's Quaternion (engine not rebuilt): rotations, Euler angles in Unity's Z-then-X-then-Y order.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -34,8 +33,6 @@ namespace UnityEngine
             if (n == 0f) return q;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
-
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public Vector3 eulerAngles
         {
@@ -90,14 +87,5 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-        public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 }

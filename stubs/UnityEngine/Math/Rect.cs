@@ -9,7 +9,5 @@ namespace UnityEngine
         public float height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Vector2 (engine not rebuilt): 2D vector maths with Unity's approximate ==.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -21,17 +20,7 @@ namespace UnityEngine
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-            }
-        }
-
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
@@ -41,10 +30,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-5f * 1e-5f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -55,7 +41,5 @@ namespace UnityEngine
         public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
         public override bool Equals(object obj) => obj is Vector2 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
     }
 }

@@ -85,12 +85,5 @@ namespace UnityEngine
             }
             return true;
         }
-
-        internal override bool ContainsPoint(double px, double py)
-        {
-            WorldBox(out double cx, out double cy, out double hx, out double hy, out double cos, out double sin);
-            double x = px - cx, y = py - cy;
-            return Math.Abs(x * cos + y * sin) <= hx && Math.Abs(-x * sin + y * cos) <= hy;
-        }
     }
 }

@@ -39,12 +39,5 @@ namespace UnityEngine
             double r = WorldRadius();
             return ex * ex + ey * ey <= r * r;
         }
-
-        internal override bool ContainsPoint(double px, double py)
-        {
-            Vector2 c = WorldCenter();
-            double x = px - c.x, y = py - c.y, r = WorldRadius();
-            return x * x + y * y <= r * r;
-        }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         // Touching counts as overlapping.
         internal abstract bool OverlapsBox(double cx, double cy, double hx, double hy, double cos, double sin);
-        internal abstract bool ContainsPoint(double px, double py);
 
         // --- shared geometry helpers ---
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         static List<Collider2D> Candidates(int layerMask)
         {
@@ -37,8 +36,7 @@ namespace UnityEngine
                 if (t > maxDistance) continue;
                 var centroid = new Vector2((float)(origin.x + dx * t), (float)(origin.y + dy * t));
                 Vector2 point = t == 0 ? origin : new Vector2((float)(centroid.x - nx * radius), (float)(centroid.y - ny * radius));
-                float fraction = double.IsInfinity(maxDistance) || maxDistance == 0 ? 0f : (float)(t / maxDistance);
-                hits.Add(new RaycastHit2D(c, point, new Vector2((float)nx, (float)ny), centroid, (float)t, fraction));
+                hits.Add(new RaycastHit2D(c, point, (float)t));
             }
             // Nearest first; equal distances keep creation order (stable sort).
             var sorted = new List<RaycastHit2D>(hits.Count);
@@ -51,32 +49,14 @@ namespace UnityEngine
             return sorted;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
-            Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
-            Raycast(origin, direction, distance, DefaultRaycastLayers);
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hits = Cast(origin, 0, direction, distance, layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
-            RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) =>
-            RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
             Cast(origin, 0, direction, distance, layerMask).ToArray();
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction) =>
-            CircleCast(origin, radius, direction, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance) =>
-            CircleCast(origin, radius, direction, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
@@ -97,16 +77,6 @@ namespace UnityEngine
             var result = new List<Collider2D>();
             foreach (Collider2D c in Candidates(layerMask))
                 if (c.OverlapsBox(point.x, point.y, hx, hy, cos, sin)) result.Add(c);
-            return result.ToArray();
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, DefaultRaycastLayers);
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask)
-        {
-            var result = new List<Collider2D>();
-            foreach (Collider2D c in Candidates(layerMask))
-                if (c.ContainsPoint(point.x, point.y)) result.Add(c);
             return result.ToArray();
         }
     }

@@ -15,14 +15,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         // Stand-in extra: a placeholder sprite with a name (Unity makes sprites from textures).
-        public Sprite() { name = ""; }
         public Sprite(string name) { this.name = name; }
     }
 
     public class TextAsset : Object
     {
-        public string text { get; }
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { name = ""; this.text = text; }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public float time;
-        bool playing;
 
         // Stand-in extras for tests: the clip last given to PlayOneShot, and how many one-shots were asked for.
         public AudioClip lastOneShot;
@@ -35,10 +34,8 @@ namespace UnityEngine
             set { time = value / (float)AudioClip.frequency; }
         }
 
-        public bool isPlaying { get { return playing; } }
-
-        public void Play() { playing = clip != null; }
-        public void Stop() { playing = false; time = 0f; }
+        public void Play() { }
+        public void Stop() { time = 0f; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {

@@ -9,18 +9,11 @@ namespace UnityEngine
         MinMaxCurve rateOverTimeValue = new MinMaxCurve(10f);
         Vector3 shapeScale = Vector3.one;
         MinMaxCurve forceX, forceY;
-        bool playing = true;   // play on awake
-        float simulatedTime;
 
-        public bool isPlaying { get { return playing; } }
-        public float time { get { return simulatedTime; } set { simulatedTime = value; } }
-
-        public void Play(bool withChildren = true) { playing = true; }
-        public void Stop(bool withChildren = true) { playing = false; }
+        public void Play(bool withChildren = true) { }
 
         public void Simulate(float t, bool withChildren = true, bool restart = true)
         {
-            simulatedTime = restart ? t : simulatedTime + t;
         }
 
         public MainModule main { get { return new MainModule(this); } }
