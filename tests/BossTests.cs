@@ -104,32 +104,6 @@ public class BossTests : GameTest
         return d;
     }
 
-    // A beam (BeamController with its wave visual, particles and tile prefabs) under parent.
-    internal static BeamController beam(GameObject parent, float x, float y, BeamController.BeamDirection d, BeamController.BeamColor colour = BeamController.BeamColor.black)
-    {
-        GameObject g = Scenes.go("Beam" + d, parent, x, y);
-        BeamController bc = g.AddComponent<BeamController>();
-        bc.beamColor = colour;
-        bc.beamDirection = d;
-        bc.layerMask = (1 << 8) | (1 << 9) | (1 << 10);
-        GameObject v = Engine.Prefab("beamVisual");
-        v.AddComponent<MeshRenderer>();
-        v.AddComponent<MeshFilter>();
-        WaveController w = v.AddComponent<WaveController>();
-        w.meshDetail = 10;
-        w.waveAmplitude = 0.1f;
-        w.waveFrequency = 1;
-        w.waveSpeed = 10;
-        bc.beamObject = v;
-        bc.beamTileBG = fx("beamTile");
-        bc.beamColorblindOverlay = Scenes.go("overlay", g);
-        bc.beamColorblindOverlay.AddComponent<MeshRenderer>();
-        bc.beamParticleStart = fx("beamStart");
-        bc.beamParticleMiddle = fx("beamMiddle");
-        bc.beamParticleEnd = fx("beamEnd");
-        return bc;
-    }
-
     static string colours(object boss) { return string.Join(" ", sides.Select(s => get(boss, s + "Color"))); }
 
     static string facing(string side)
@@ -349,7 +323,7 @@ public class VisualEffectTests : GameTest
             Scenes.block("Black", HazardBlock.HazardColor.black, -1, -4.5f, 1, 1, r);
             Scenes.playerStart(-12, -4.5f, r);
             Scenes.goal(-14, 8, r);
-            BossTests.beam(r, -10, 3, BeamController.BeamDirection.right, BeamController.BeamColor.red);
+            beam(r, -10, 3, BeamController.BeamDirection.right, BeamController.BeamColor.red);
             Scenes.background();
         });
         playLevel(3);

@@ -92,6 +92,40 @@ public abstract class GameTest : IDisposable
         until(() => level && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n), 600);
     }
 
+    // A beam (BeamController with its wave visual, particles and tile prefabs) under parent.
+    protected static BeamController beam(GameObject parent, float x, float y, BeamController.BeamDirection d, BeamController.BeamColor colour = BeamController.BeamColor.black)
+    {
+        GameObject g = Scenes.go("Beam" + d, parent, x, y);
+        BeamController bc = g.AddComponent<BeamController>();
+        bc.beamColor = colour;
+        bc.beamDirection = d;
+        bc.layerMask = (1 << 8) | (1 << 9) | (1 << 10);
+        GameObject v = Engine.Prefab("beamVisual");
+        v.AddComponent<MeshRenderer>();
+        v.AddComponent<MeshFilter>();
+        WaveController w = v.AddComponent<WaveController>();
+        w.meshDetail = 10;
+        w.waveAmplitude = 0.1f;
+        w.waveFrequency = 1;
+        w.waveSpeed = 10;
+        bc.beamObject = v;
+        bc.beamTileBG = effect("beamTile");
+        bc.beamColorblindOverlay = Scenes.go("overlay", g);
+        bc.beamColorblindOverlay.AddComponent<MeshRenderer>();
+        bc.beamParticleStart = effect("beamStart");
+        bc.beamParticleMiddle = effect("beamMiddle");
+        bc.beamParticleEnd = effect("beamEnd");
+        return bc;
+    }
+
+    static GameObject effect(string name)
+    {
+        GameObject g = Engine.Prefab(name);
+        g.AddComponent<MeshRenderer>();
+        g.AddComponent<ParticleSystem>();
+        return g;
+    }
+
     // Replaces the layout of level n (tests build their own rooms with the start's helpers).
     protected static void layout(int n, Action build)
     {

@@ -215,26 +215,10 @@ public class HazardTests : GameTest
         noErrors();
     }
 
+    // A beam emitted from a gray block named name.
     static void beam(string name, float x, float y, BeamController.BeamDirection dir, BeamController.BeamColor color)
     {
-        HazardBlock hb = Scenes.block(name, C.gray, x, y, 1, 1);
-        BeamController b = hb.gameObject.AddComponent<BeamController>();
-        b.beamDirection = dir;
-        b.beamColor = color;
-        b.layerMask = 1 << 8 | 1 << 9 | 1 << 10;
-        GameObject visual = prefab("Beam", typeof(MeshRenderer), typeof(MeshFilter));
-        WaveController w = visual.AddComponent<WaveController>();
-        w.meshDetail = 10;
-        w.waveAmplitude = 0.1f;
-        w.waveFrequency = 1;
-        w.waveSpeed = 10;
-        b.beamObject = visual;
-        b.beamTileBG = prefab("BeamTile", typeof(MeshRenderer));
-        b.beamParticleStart = particlePrefab("BeamStart");
-        b.beamParticleMiddle = particlePrefab("BeamMiddle");
-        b.beamParticleEnd = particlePrefab("BeamEnd");
-        b.beamColorblindOverlay = Scenes.go("Overlay", hb.gameObject);
-        b.beamColorblindOverlay.AddComponent<MeshRenderer>().enabled = false;
+        beam(Scenes.block(name, C.gray, x, y, 1, 1).gameObject, 0, 0, dir, color);
     }
 
     [Fact]
