@@ -41,8 +41,8 @@ public static class Program
         Scenes.register();
         SceneManager.LoadSceneAsync("Init", LoadSceneMode.Additive);
 
-        // Boot: run until the main menu is up (at most 30 s of game time).
-        for (int f = 0; f < 1500 && !Engine.quitRequested && !(_GC.instance && _GC.instance.mainMenuActive); f++)
+        // Boot: run until the main menu is up and the fade of its first load has lifted (at most 30 s of game time).
+        for (int f = 0; f < 1500 && !Engine.quitRequested && !booted(); f++)
             step();
         status();
 
@@ -61,6 +61,12 @@ public static class Program
             status();
         }
         return 0;
+    }
+
+    static bool booted()
+    {
+        _GC gc = _GC.instance;
+        return gc && gc.mainMenuActive && field(gc, "tempLevelName") != null && (float)field(gc, "fadeAlpha") == 0;
     }
 
     static int usage(string error)

@@ -130,6 +130,7 @@ public class BossTests : GameTest
         player.transform.position = c.bounds.center + new Vector3(i == 1 ? -1.05f : 1.05f, i == 0 ? 1.1f : i == 2 ? -1.1f : 0.6f, -5);
         frames(1);
         player.transform.position = ledge + Vector3.back * 5;
+        frames(1);
         until(() => !c.enabled || colours(boss) != before, 30);
     }
 

@@ -40,6 +40,7 @@ public class PlayerController : MonoBehaviour {
     LevelController levelController;
 
     Vector3 velocity;
+    Collider2D bossContact;
     bool grounded = true;
     bool isDead, hasWon;
     int wallSlideSide;          // -1 left wall, 1 right wall, 0 none
@@ -74,6 +75,13 @@ public class PlayerController : MonoBehaviour {
             velocity.x = wallJumpDirection * moveSpeed;
         } else {
             velocity.x = input * moveSpeed;
+        }
+
+        //carried by a moving block
+        Transform ground = gravityDirection > 0 ? lastMove.objectBelow : lastMove.objectAbove;
+        HazardBlock groundBlock = ground ? ground.GetComponent<HazardBlock>() : null;
+        if (grounded && groundBlock && groundBlock.isMoving) {
+            velocity.x += groundBlock.currentVelocity.x;
         }
 
         //jump from the ground or off a wall
@@ -204,7 +212,11 @@ public class PlayerController : MonoBehaviour {
     //goal, keys, collectibles, enemies, bosses, projectiles and teleporters touched after the move
     void checkTouches () {
         Bounds b = playerCollider.bounds;
-        foreach (Collider2D other in Physics2D.OverlapBoxAll(b.center, b.size, 0f)) {
+        Collider2D[] touching = Physics2D.OverlapBoxAll(b.center, b.size, 0f);
+        if (System.Array.IndexOf(touching, bossContact) < 0) {
+            bossContact = null;
+        }
+        foreach (Collider2D other in touching) {
             if (isDead || hasWon) {
                 return;
             }
@@ -246,7 +258,12 @@ public class PlayerController : MonoBehaviour {
                 continue;
             }
 
+            //a boss is hit once a contact
+            if (other == bossContact) {
+                continue;
+            }
             if (touchBoss(other)) {
+                bossContact = other;
                 continue;
             }
 

@@ -302,7 +302,7 @@ public class Boss4Controller : MonoBehaviour
 						GameObject[] projectiles = GameObject.FindGameObjectsWithTag("Projectile");
 						for (int j = 0; j < projectiles.Length; j++)
 						{
-							projectiles[j].GetComponent<DumbProjectileController>().StartCoroutine("killProjectile");
+							projectiles[j].GetComponent<DumbProjectileController>().killProjectile(projectiles[j].transform.position);
 						}
 					}
 					base.transform.position -= (base.transform.position - this.spawnPosition) / 20f;

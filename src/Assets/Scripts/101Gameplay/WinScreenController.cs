@@ -55,6 +55,8 @@ public class WinScreenController : MonoBehaviour
                 GameObject.Find("CJ_LogoImage").transform.position = new Vector3(0f, 7f, 0f);
                 GameObject.Find("CJ_LogoText").transform.position = new Vector3(0f, 4.5f, 0f);
                 winStats.transform.position = new Vector3(0f, 3f, 0f);
+
+                StartCoroutine("scrollCredits");
             }
             else
             {
