@@ -1,4 +1,4 @@
-// Job 10: every achievement rule reaches the Steam stand-in (Client.Instance.Achievements), 110% and the reset.
+// Every achievement rule reaches the Steam stand-in (Client.Instance.Achievements), 110% and the reset.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -6,8 +6,6 @@ using Xunit;
 
 public class AchievementTests : GameTest
 {
-    static bool unlocked(string key) { return BossTests.unlocked(key); }
-
     static string each(Func<int, string> f, string sep = "") { return string.Join(sep, Enumerable.Range(0, 113).Select(f)); }
 
     // Level n: the player on a gray floor between a black block (LEFT: death) and the goal (RIGHT: a win).
@@ -25,16 +23,11 @@ public class AchievementTests : GameTest
         });
     }
 
-    static void active(int n, LevelController old = null)
-    {
-        until(() => level && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n) && !ReferenceEquals(level, old), 400);
-    }
-
     static void die()
     {
         LevelController old = level;
         hold("LEFT", 20);
-        active(stats.CurrentLevel, old);
+        at(stats.CurrentLevel, old);
     }
 
     [Fact]
@@ -45,7 +38,6 @@ public class AchievementTests : GameTest
         playLevel(42);
         hold("RIGHT", 20);
         Assert.True(unlocked("FURIOUS_FLIPPING"));
-        Assert.True(unlocked("WHATS_THIS"));
         Assert.False(unlocked("DIDNT_GET_SHOT"));
     }
 
@@ -58,7 +50,7 @@ public class AchievementTests : GameTest
         stats.DeathTotal = 479;
         playLevel(0);
         hold("RIGHT", 20);
-        active(1);
+        at(1);
         die();
         Assert.True(unlocked("AT_LEAST_YOU_TRIED"));
         for (int i = 0; i < 19; i++)
@@ -72,18 +64,13 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
-    public void medalCollectibleRotationAndBonusCountsAtAWin()
+    public void medalRotationAndBonusCountsAtAWin()
     {
         boot();
-        room(71, () =>
-        {
-            Scenes.collectible(12, 1.5f, 0);
-            Scenes.key(1, -2, 3);
-        }, 5);
-        // all medals but level 71's time medal (14 platinum ones), 12 collectibles, bonus levels done, 5000 rotations
+        room(71, () => Scenes.key(1, -2, 3), 5);
+        // all medals but level 71's time medal (14 platinum ones), bonus levels done, 5000 rotations
         stats.LevelTimesMedal = each(i => i == 71 ? "0" : i < 14 ? "2" : "1");
         stats.LevelRotationsMedal = each(i => "1");
-        stats.Collectibles = "1111111111110";
         stats.LevelTimes = each(i => i >= 100 ? "50" : "0", ",");
         stats.RotationTotal = 5000;
         playLevel(71);
@@ -91,27 +78,10 @@ public class AchievementTests : GameTest
         until(() => !player.playerAirborne);
         Assert.False(unlocked("NAUSEA"));
         hold("RIGHT", 20);
-        foreach (string key in new[] { "DIDNT_GET_SHOT", "SUMMIT", "LOCKDOWN", "NAUSEA", "FAST_MOVES", "WHATS_THIS", "GAME_BREAKER",
-            "SMART_MOVES", "GATHERER", "HOARDER", "SHINE_KING", "OH_A_PIECE_OF_CANDY", "SCAVENGER" })
+        foreach (string key in new[] { "DIDNT_GET_SHOT", "SUMMIT", "LOCKDOWN", "NAUSEA", "FAST_MOVES", "GAME_BREAKER",
+            "SMART_MOVES", "GATHERER", "HOARDER", "SHINE_KING" })
             Assert.True(unlocked(key), key);
         Assert.False(unlocked("FURIOUS_FLIPPING"));
-    }
-
-    [Fact]
-    public void speedrunFinishUnlocksItsFour()
-    {
-        boot();
-        room(0);
-        room(99);
-        hold("LEFT");
-        hold("SELECT");
-        active(0);
-        stats.CurrentLevel = 98;
-        hold("RIGHT", 20);
-        active(99);
-        hold("RIGHT", 20);
-        foreach (string key in new[] { "SPEEDSTER", "TRUE_SPEEDRUN", "SELF_IMPROVEMENT", "ONE_EIGHTY_K_DEGREES" })
-            Assert.True(unlocked(key), key);
     }
 
     static void painbow(float y)
@@ -155,7 +125,7 @@ public class AchievementTests : GameTest
         playLevel(5);
         until(() => stats.CurrentLevel == 6, 200);
         Assert.True(unlocked("GRAVITY_WONT_KEEP_US_DOWN"));
-        active(6);
+        at(6);
         until(() => !player.playerAirborne, 200);
         Assert.True(unlocked("PAINBOW"));
         frames(150);

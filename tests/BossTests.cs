@@ -1,7 +1,8 @@
-// Job 9: the four boss fights, each in a room built here with the start's helpers. A first life shows the attack
+// The four boss fights, each in a room built here with the start's helpers. A first life shows the attack
 // killing the player; on the second the player is put against the boss's sides and hits go through its touches.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,14 +19,6 @@ public class BossTests : GameTest
     }
 
     static string get(object o, string field) { return o.GetType().GetField(field).GetValue(o).ToString(); }
-
-    static GameObject fx(string name, GameObject parent = null)
-    {
-        GameObject g = parent ? Scenes.go(name, parent) : Engine.Prefab(name);
-        g.AddComponent<MeshRenderer>();
-        g.AddComponent<ParticleSystem>();
-        return g;
-    }
 
     // A boss room: gray floor (top at floorY), walls, a ledge at x -14, the goal out of sight and the boss "Boss"
     // (layer 10, 2x2) at (0, y), its sides painted "top left bottom right", with the parts the boss scripts look up
@@ -56,9 +49,9 @@ public class BossTests : GameTest
             set(boss, c + "Sprite", p);
         }
         foreach (string p in new[] { "bossHitParticles", "bossStompParticles", "bossChargeParticles", "goalShine" })
-            set(boss, p, fx(p));
-        GameObject defeat = fx("bossDefeatParticles");
-        fx("SubEmitterDeath", defeat);
+            set(boss, p, particlePrefab(p));
+        GameObject defeat = particlePrefab("bossDefeatParticles");
+        Scenes.particles("SubEmitterDeath", defeat);
         set(boss, "bossDefeatParticles", defeat);
         string[] c4 = colours.Split(' ');
         for (int i = 0; i < 4; i++)
@@ -76,32 +69,19 @@ public class BossTests : GameTest
         return w;
     }
 
-    // A projectile prefab (tag "Projectile") for TurretController (homing) or DumbTurretController (straight).
-    static GameObject shot<T>() where T : MonoBehaviour
+    // A homing projectile prefab (tag "Projectile") for TurretController.
+    static GameObject shot()
     {
-        GameObject p = fx("Projectile");
+        GameObject p = particlePrefab("Projectile");
         p.tag = "Projectile";
-        if (typeof(T) == typeof(ProjectileController)) p.AddComponent<CircleCollider2D>().radius = 0.3f;
-        else p.AddComponent<BoxCollider2D>().size = Vector2.one * 0.5f;
+        p.AddComponent<CircleCollider2D>().radius = 0.3f;
         Scenes.go("ProjectileSprite", p);
-        T c = p.AddComponent<T>();
-        set(c, "collisionMask", (LayerMask)(1 << 8));
-        set(c, "projectileExplosion", fx("Explosion"));
-        set(c, "bulletSpeed", 0.2f);
-        set(c, "maxSpeed", 0.3f);
-        set(c, "accelleration", 0.03f);
+        ProjectileController c = p.AddComponent<ProjectileController>();
+        c.collisionMask = 1 << 8;
+        c.projectileExplosion = particlePrefab("Explosion");
+        c.maxSpeed = 0.3f;
+        c.accelleration = 0.03f;
         return p;
-    }
-
-    static DumbTurretController dumbTurret(GameObject parent, float x, float y)
-    {
-        GameObject t = Scenes.go("DumbTurret", parent, x, y);
-        t.AddComponent<Animator>();
-        var d = t.AddComponent<DumbTurretController>();
-        d.shootDir = DumbTurretController.ShootDirection.up;
-        d.fireInterval = 1;
-        d.projectileObject = shot<DumbProjectileController>();
-        return d;
     }
 
     static string colours(object boss) { return string.Join(" ", sides.Select(s => get(boss, s + "Color"))); }
@@ -113,9 +93,9 @@ public class BossTests : GameTest
     }
 
     // Waits until the boss can be hit; jumps on the ledge until a side's colour matches the player's edge that
-    // faces it; puts the player against that side (off its centre lines, clear of boss 4's crush and sweep) for one
-    // frame and back on the ledge; waits for the hit to show.
-    static void hit(MonoBehaviour boss)
+    // faces it; puts the player against that side (off its centre lines, clear of boss 4's crush and sweep) for
+    // 'touch' frames and back on the ledge; waits for the hit to show.
+    static void hit(MonoBehaviour boss, int touch = 1)
     {
         Collider2D c = boss.GetComponent<Collider2D>();
         until(() => c.enabled, 400);
@@ -128,15 +108,10 @@ public class BossTests : GameTest
         string before = colours(boss);
         int i = Array.IndexOf(sides, side);
         player.transform.position = c.bounds.center + new Vector3(i == 1 ? -1.05f : 1.05f, i == 0 ? 1.1f : i == 2 ? -1.1f : 0.6f, -5);
-        frames(1);
+        frames(touch);
         player.transform.position = ledge + Vector3.back * 5;
         frames(1);
         until(() => !c.enabled || colours(boss) != before, 30);
-    }
-
-    internal static bool unlocked(string key)
-    {
-        return Facepunch.Steamworks.Client.Instance.Achievements.All.Any(a => a.Id == "ACH_" + key && a.State);
     }
 
     // Plays the boss level: the boss spawns (its black square shows, its Animator goes) and its attack kills the player.
@@ -194,7 +169,7 @@ public class BossTests : GameTest
             b.blackBeamDown = beam(b.gameObject, 0, -1.5f, BeamController.BeamDirection.down).gameObject;
             b.blackBeamLeft = beam(b.gameObject, -1.5f, 0, BeamController.BeamDirection.left).gameObject;
             b.blackBeamRight = beam(b.gameObject, 1.5f, 0, BeamController.BeamDirection.right).gameObject;
-            dumbTurret(b.transform.parent.gameObject, 10, -6.5f);
+            dumbTurret(b.transform.parent.gameObject, 10, -6.5f, DumbTurretController.ShootDirection.up, 1);
         });
         Assert.True(boss.blackBeamDown.GetComponent<BeamController>().beamEnabled);
         boss = again(boss);
@@ -227,7 +202,7 @@ public class BossTests : GameTest
                 TurretController tc = t[i].AddComponent<TurretController>();
                 tc.fireInterval = 1;
                 tc.collisionMask = (1 << 8) | (1 << 9) | (1 << 10);
-                tc.projectileObject = shot<ProjectileController>();
+                tc.projectileObject = shot();
             }
             b.turretLeft = t[0];
             b.turretRight = t[1];
@@ -256,18 +231,29 @@ public class BossTests : GameTest
             b.bottomBlackWall = Scenes.block("bottomBlackWall", black, 0, -9, 3, 0.5f, r).gameObject;
             b.phase1GroundLeft = Scenes.block("phase1GroundLeft", HazardBlock.HazardColor.gray, -8, -5, 4, 1, r).gameObject;
             b.phase1GroundRight = Scenes.block("phase1GroundRight", HazardBlock.HazardColor.gray, 8, -5, 4, 1, r).gameObject;
-            b.bossColorShield = fx("colorShield");
-            fx("CBTexture", b.bossColorShield);
+            b.bossColorShield = particlePrefab("colorShield");
+            Scenes.particles("CBTexture", b.bossColorShield);
             b.shockwaveSpawner = shockwave();
-            dumbTurret(r, 10, 12).gameObject.AddComponent<boss4TurretOscellate>();
+            dumbTurret(r, 10, 12, DumbTurretController.ShootDirection.up, 1).gameObject.AddComponent<boss4TurretOscellate>();
         });
         // it came down on the player between its black walls
         Assert.InRange(boss.rightBlackWall.transform.position.x - boss.transform.position.x, 1.8f, 2.2f);
         Assert.InRange(boss.leftBlackWall.transform.position.x - boss.transform.position.x, -2.2f, -1.8f);
         boss = again(boss);
         DumbTurretController turret = UnityEngine.Object.FindObjectOfType<DumbTurretController>();
-        for (int i = 0; i < 15; i++)
+        // a touch held for frames is one hit; the next, separate touch is the next
+        FieldInfo hits = typeof(Boss4Controller).GetField("hitCounter", BindingFlags.NonPublic | BindingFlags.Instance);
+        hit(boss, 4);
+        Assert.Equal(1, hits.GetValue(boss));
+        hit(boss);
+        Assert.Equal(2, hits.GetValue(boss));
+        for (int i = 2; i < 15; i++)
             hit(boss);
+        // its death ends the shots in the air
+        frames(40);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<DumbProjectileController>());
+        Assert.All(UnityEngine.Object.FindObjectsOfType<DumbProjectileController>(), p => Assert.False(p.GetComponent<BoxCollider2D>().enabled));
+        Assert.DoesNotContain("ERROR", log.ToString());
         until(() => goal.transform.position.y == -9f, 800);
         Assert.True(unlocked("TRIUMPH"));
         Assert.Equal(500, turret.fireInterval);
@@ -276,7 +262,7 @@ public class BossTests : GameTest
     }
 }
 
-// Job 22: the generated backgrounds, the beam's wave mesh, the logo flip, cycling texts, camera follow and shake, the
+// The generated backgrounds, the beam's wave mesh, the logo flip, cycling texts, camera follow and shake, the
 // fade and the aspect warning.
 public class VisualEffectTests : GameTest
 {

@@ -1,4 +1,5 @@
-// Shared by the tests: a fresh engine and data folder per test, the start's scenes, input through the Rewired stand-in.
+// Shared by the tests: a fresh engine and data folder per test (removed after it), the start's scenes, input through
+// the Rewired stand-in.
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,6 +12,7 @@ public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
+    readonly string oldDataPath = Environment.GetEnvironmentVariable("COLORJUMPER_DATA");
     protected readonly string dataPath;
 
     protected GameTest()
@@ -19,7 +21,7 @@ public abstract class GameTest : IDisposable
         Rewired.ReInput.Reset();
         UnityEngine.Random.InitState(12345);
         Screen.SetResolution(1920, 1080, true);
-        dataPath = Path.Combine(Path.GetTempPath(), "colorjumper-tests", Guid.NewGuid().ToString("N"));
+        dataPath = Path.Combine(Path.GetTempPath(), "colorjumper-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("COLORJUMPER_DATA", dataPath);
         Scenes.demoMode = Scenes.conventionMode = Scenes.noSteam = false;
         Application.version = "1.06";
@@ -31,6 +33,9 @@ public abstract class GameTest : IDisposable
         Console.SetOut(console);
         Engine.Reset();
         Rewired.ReInput.Reset();
+        Environment.SetEnvironmentVariable("COLORJUMPER_DATA", oldDataPath);
+        if (Directory.Exists(dataPath))
+            Directory.Delete(dataPath, true);
     }
 
     protected static Rewired.Player pad { get { return Rewired.ReInput.players.GetPlayer(0); } }
@@ -39,6 +44,11 @@ public abstract class GameTest : IDisposable
     protected static LevelController level { get { return UnityEngine.Object.FindObjectOfType<LevelController>(); } }
     protected static PlayerController player { get { return level.playerScript; } }
     protected static MenuController menu { get { return UnityEngine.Object.FindObjectOfType<MenuController>(); } }
+
+    protected static bool unlocked(string key)
+    {
+        return Array.Exists(Facepunch.Steamworks.Client.Instance.Achievements.All, a => a.Id == "ACH_" + key && a.State);
+    }
 
     // Boots "Init" as the start does and runs until the main menu is up.
     protected void boot()
@@ -89,7 +99,13 @@ public abstract class GameTest : IDisposable
     protected static void playLevel(int n)
     {
         menu.unloadMenuAndLoadLevel(n);
-        until(() => level && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n), 600);
+        at(n);
+    }
+
+    // Runs until level n is up and playing (a new one when the level repeats).
+    protected static void at(int n, LevelController old = null)
+    {
+        until(() => level && level != old && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n), 800);
     }
 
     // A beam (BeamController with its wave visual, particles and tile prefabs) under parent.
@@ -109,21 +125,41 @@ public abstract class GameTest : IDisposable
         w.waveFrequency = 1;
         w.waveSpeed = 10;
         bc.beamObject = v;
-        bc.beamTileBG = effect("beamTile");
+        bc.beamTileBG = particlePrefab("beamTile");
         bc.beamColorblindOverlay = Scenes.go("overlay", g);
         bc.beamColorblindOverlay.AddComponent<MeshRenderer>();
-        bc.beamParticleStart = effect("beamStart");
-        bc.beamParticleMiddle = effect("beamMiddle");
-        bc.beamParticleEnd = effect("beamEnd");
+        bc.beamParticleStart = particlePrefab("beamStart");
+        bc.beamParticleMiddle = particlePrefab("beamMiddle");
+        bc.beamParticleEnd = particlePrefab("beamEnd");
         return bc;
     }
 
-    static GameObject effect(string name)
+    protected static GameObject particlePrefab(string name)
     {
         GameObject g = Engine.Prefab(name);
         g.AddComponent<MeshRenderer>();
         g.AddComponent<ParticleSystem>();
         return g;
+    }
+
+    // A straight turret (DumbTurretController) under parent, its projectile prefab "Bullet" (tag Projectile).
+    protected static DumbTurretController dumbTurret(GameObject parent, float x, float y, DumbTurretController.ShootDirection dir, float interval)
+    {
+        GameObject g = Scenes.go("DumbTurret", parent, x, y);
+        g.AddComponent<Animator>();
+        DumbTurretController t = g.AddComponent<DumbTurretController>();
+        t.shootDir = dir;
+        t.fireInterval = interval;
+        GameObject p = Engine.Prefab("Bullet");
+        p.tag = "Projectile";
+        p.AddComponent<BoxCollider2D>();
+        Scenes.particles("ProjectileSprite", p);
+        DumbProjectileController pc = p.AddComponent<DumbProjectileController>();
+        pc.bulletSpeed = 0.2f;
+        pc.collisionMask = 1 << 8;
+        pc.projectileExplosion = particlePrefab("Explosion");
+        t.projectileObject = p;
+        return t;
     }
 
     // Replaces the layout of level n (tests build their own rooms with the start's helpers).

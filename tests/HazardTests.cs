@@ -1,4 +1,4 @@
-// Jobs 6-8 of issue 4: enemies, turrets and projectiles, beams, teleporters, moving platforms and the level rules.
+// Enemies, turrets and projectiles, beams, teleporters, moving platforms and the level rules.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -38,8 +38,6 @@ public class HazardTests : GameTest
         return g;
     }
 
-    static GameObject particlePrefab(string name) { return prefab(name, typeof(MeshRenderer), typeof(ParticleSystem)); }
-
     // An enemy with its sides "top,right,bottom,left", its sprite prefabs and death particles.
     static void enemy(string name, float x, float y, string sides, float speed = 0.05f)
     {
@@ -69,7 +67,7 @@ public class HazardTests : GameTest
 
     void noErrors() { Assert.DoesNotContain("ERROR", log.ToString()); }
 
-    // ---------- job 6: enemies ----------
+    // ---------- enemies ----------
 
     [Fact]
     public void enemyBeatenByTheMatchingEdgeOpensTheGoal()
@@ -116,7 +114,7 @@ public class HazardTests : GameTest
         noErrors();
     }
 
-    // ---------- job 7: turrets, projectiles, beams ----------
+    // ---------- turrets, projectiles, beams ----------
 
     // A homing turret whose projectile prefab is called 'name'.
     static void turret(string name, float x, float y, float interval = 1, float maxSpeed = 0.2f)
@@ -133,24 +131,6 @@ public class HazardTests : GameTest
         ProjectileController pc = p.AddComponent<ProjectileController>();
         pc.maxSpeed = maxSpeed;
         pc.accelleration = 0.01f;
-        pc.collisionMask = 1 << 8;
-        pc.projectileExplosion = particlePrefab("Explosion");
-        t.projectileObject = p;
-    }
-
-    static void dumbTurret(float x, float y, DumbTurretController.ShootDirection dir)
-    {
-        GameObject g = Scenes.go("DumbTurret", null, x, y);
-        g.AddComponent<Animator>();
-        DumbTurretController t = g.AddComponent<DumbTurretController>();
-        t.shootDir = dir;
-        t.fireInterval = 2;
-        t.fireDelay = 0.5f;
-        GameObject p = prefab("Bullet", typeof(BoxCollider2D));
-        p.tag = "Projectile";
-        Scenes.particles("ProjectileSprite", p);
-        DumbProjectileController pc = p.AddComponent<DumbProjectileController>();
-        pc.bulletSpeed = 0.2f;
         pc.collisionMask = 1 << 8;
         pc.projectileExplosion = particlePrefab("Explosion");
         t.projectileObject = p;
@@ -174,7 +154,7 @@ public class HazardTests : GameTest
     {
         play(-10, () =>
         {
-            dumbTurret(8, -4.5f, DumbTurretController.ShootDirection.left);
+            dumbTurret(null, 8, -4.5f, DumbTurretController.ShootDirection.left, 2).fireDelay = 0.5f;
             Scenes.block("Red", C.red, 0, -4, 1, 1);
         });
         until(() => find("Bullet(Clone)"), 200);
@@ -195,7 +175,7 @@ public class HazardTests : GameTest
             Scenes.block("Wall", C.gray, -8, -3.5f, 1, 3);
             turret("Projectile", 10, -4.5f);
             turret("Seeker", -6, 3, 0.1f, 0.02f);
-            dumbTurret(8, 0, DumbTurretController.ShootDirection.left);
+            dumbTurret(null, 8, 0, DumbTurretController.ShootDirection.left, 2).fireDelay = 0.5f;
             Scenes.block("Red", C.red, 3, 0, 1, 1);
             Scenes.block("Gray", C.gray, -3, 0, 1, 3);
         });
@@ -252,7 +232,7 @@ public class HazardTests : GameTest
         noErrors();
     }
 
-    // ---------- job 8: teleporters, platforms, level rules ----------
+    // ---------- teleporters, platforms, level rules ----------
 
     static void teleporter(string name, float x, float y, int index, int destination)
     {

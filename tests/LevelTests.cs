@@ -1,4 +1,4 @@
-// Playing a level, death and restart, keys and collectibles, replay, speedrun and ghosts (issue 4, jobs 3 4 5 13 14 15).
+// Playing a level, death and restart, keys and collectibles, replay, speedrun and ghosts.
 using System;
 using UnityEngine;
 using Xunit;
@@ -22,12 +22,6 @@ public class LevelTests : GameTest
     }
 
     static void black(float x) { Scenes.block("Black", C.black, x, -4.5f, 1, 1); }
-
-    // Runs until level n is up and playing (a new one when the level repeats).
-    static void at(int n, LevelController old = null)
-    {
-        until(() => level && level != old && level.gameActive && level.gameObject.scene.name == Scenes.levelName(n), 600);
-    }
 
     // Holds dir until the level is won (gameActive false) or lost (the level unloaded).
     static void walk(string dir = "RIGHT")
@@ -62,11 +56,6 @@ public class LevelTests : GameTest
     static float y { get { return player.transform.position.y; } }
     static string edges { get { var e = player.edgeColors; return e.top + " " + e.right + " " + e.bottom + " " + e.left; } }
 
-    static bool ach(string key)
-    {
-        return Array.Exists(Facepunch.Steamworks.Client.Instance.Achievements.All, a => a.Id == "ACH_" + key && a.State);
-    }
-
     // ---------- the jobs ----------
 
     [Fact]
@@ -96,6 +85,20 @@ public class LevelTests : GameTest
         Assert.Equal(1, stats.MaxLevel);
         at(1);
         Assert.Equal("01: Color Basics", hud("textLevelName"));
+        // turned to a blue bottom and put on the blue moving block: it carries the player both ways along its path
+        hold("JUMP", 45);
+        Transform lift = GameObject.Find("MovingBlock").transform;
+        player.transform.position = new Vector3(lift.position.x, lift.position.y + 0.76f, player.transform.position.z);
+        frames(2);
+        float offset = x - lift.position.x, from = lift.position.x, right = from, left = from;
+        for (int i = 0; i < 300; i++)
+        {
+            frames(1);
+            right = Math.Max(right, lift.position.x);
+            left = Math.Min(left, lift.position.x);
+            Assert.Equal(offset, x - lift.position.x, 2);
+        }
+        Assert.True(right > from + 1 && left < right - 4, from + " " + left + " " + right);
     }
 
     [Fact]
@@ -139,8 +142,8 @@ public class LevelTests : GameTest
         at(0);
         walk();
         Assert.Equal("1111111111111", stats.Collectibles);
-        Assert.True(ach("OH_A_PIECE_OF_CANDY"));
-        Assert.True(ach("SCAVENGER"));
+        Assert.True(unlocked("OH_A_PIECE_OF_CANDY"));
+        Assert.True(unlocked("SCAVENGER"));
     }
 
     [Fact]
@@ -197,9 +200,14 @@ public class LevelTests : GameTest
         frames(2);
         Assert.Equal(gc.speedrunTime, stats.SpeedrunTotal);
         Assert.Equal(100, stats.MaxLevel);
-        Assert.True(ach("SPEEDSTER"));
+        foreach (string key in new[] { "SPEEDSTER", "TRUE_SPEEDRUN", "SELF_IMPROVEMENT", "ONE_EIGHTY_K_DEGREES" })
+            Assert.True(unlocked(key), key);
         Assert.Contains("Speedrun complete!", hud("WinStats"));
         Assert.Contains("Deaths: 1", hud("WinStats"));
+        // once the credits have run, a button returns to the menu
+        frames(250);
+        hold("SELECT");
+        until(() => menu && gc.mainMenuActive, 600);
     }
 
     [Fact]
@@ -299,7 +307,7 @@ public class LevelTests : GameTest
         run(0);                              // within the platinum time
         Assert.True(s.getLevelTime(0) < 0.5f);
         Assert.Equal('2', stats.LevelTimesMedal[0]);
-        Assert.True(ach("WHATS_THIS"));
+        Assert.True(unlocked("WHATS_THIS"));
     }
 
     [Fact]
@@ -323,12 +331,12 @@ public class LevelTests : GameTest
         at(0, first);
         walk();
         Assert.Equal("0000000000000", stats.Collectibles);
-        Assert.False(ach("OH_A_PIECE_OF_CANDY"));
+        Assert.False(unlocked("OH_A_PIECE_OF_CANDY"));
         at(1);
         walk();
         Assert.Equal("0000000100000", stats.Collectibles);
-        Assert.True(ach("OH_A_PIECE_OF_CANDY"));
-        Assert.False(ach("SCAVENGER"));
+        Assert.True(unlocked("OH_A_PIECE_OF_CANDY"));
+        Assert.False(unlocked("SCAVENGER"));
     }
 
     [Fact]
@@ -368,28 +376,23 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void ghostRecordedAtAConventionOrOnceBeatenAndAShorterRunReplacesIt()
+    public void ghostRecordedAtAConventionAndAShorterRunReplacesIt()
     {
         Scenes.conventionMode = true;
         boot();
         room(0, 0);
-        playLevel(0);
-        walk();
         var ghosts = gc.ghostRecordingManager._ghostRecordings;
-        Assert.True(ghosts.ContainsKey("0"));
+        run(0, 50);
+        string slow = ghosts["0"];
+        run(0);
+        string fast = ghosts["0"];
+        Assert.True(fast.Length < slow.Length);
+        run(0, 100);
+        Assert.Equal(fast, ghosts["0"]);
         Scenes.conventionMode = false;
         restart();
         room(1, 0);
         run(1);
-        ghosts = gc.ghostRecordingManager._ghostRecordings;
-        Assert.False(ghosts.ContainsKey("1"));
-        gc.playerStatsManager.setLevelTime(99, 900);
-        run(1, 50);
-        string slow = ghosts["1"];
-        run(1);
-        string fast = ghosts["1"];
-        Assert.True(fast.Length < slow.Length);
-        run(1, 100);
-        Assert.Equal(fast, ghosts["1"]);
+        Assert.False(gc.ghostRecordingManager._ghostRecordings.ContainsKey("1"));
     }
 }

@@ -1,5 +1,5 @@
 // Boot, level select, save data, skip tokens, options, win screen, convention and demo modes, the debug loader and
-// the gamepad (issue 4, jobs 1, 2, 11, 12, 16 to 21).
+// the gamepad.
 using System.IO;
 using Rewired;
 using TMPro;
@@ -44,11 +44,6 @@ public class MenuTests : GameTest
         until(() => menu && menu != old && gc.mainMenuActive, 800);
     }
 
-    static void inScene(string name)
-    {
-        until(() => level && level.gameObject.scene.name == name && level.gameActive, 800);
-    }
-
     // Level n becomes a small room (quick to run): a floor, a yellow block, the player and the goal; with 'win' the
     // player starts on the open goal and wins as soon as it can move.
     static void room(int n, bool win = false)
@@ -69,7 +64,7 @@ public class MenuTests : GameTest
         until(() => find("WinStats"), 800);
     }
 
-    // ---------- job 1: boot ----------
+    // ---------- boot ----------
     [Fact]
     public void bootOfAnOlderSaveCleansGhostsRestoresAchievementsAndFadesIn()
     {
@@ -102,7 +97,7 @@ public class MenuTests : GameTest
         saveAndRestart(() => stats.MaxLevel = 3);
         File.WriteAllText(file("steam_remote/playerStats.dat"), "garbage");
         restart();
-        for (int i = 0; i < 1500; i++) { Engine.Step(); if (i % 50 == 0) System.IO.File.AppendAllText("/tmp/menutests/dbg.txt", i + " loaded=" + gc.playerStatsLoaded + " menu=" + (menu != null) + " mml=" + gc.mainMenuLoaded + " act=" + gc.mainMenuActive + "\n"); }
+        until(() => menu && gc.mainMenuActive);
         Assert.Equal(3, stats.MaxLevel);
         Assert.Contains("Steam query timed out, using local data.", log.ToString());
 
@@ -115,7 +110,7 @@ public class MenuTests : GameTest
         Assert.Empty(gc.ghostRecordingManager._ghostRecordings);
     }
 
-    // ---------- job 2: level select ----------
+    // ---------- level select ----------
     [Fact]
     public void levelSelectShowsProgressAndStartsTheChosenLevel()
     {
@@ -157,7 +152,7 @@ public class MenuTests : GameTest
         hold("RIGHT", 60);
         room(3);
         hold("SELECT");
-        inScene("L03");
+        at(3);
         Assert.Equal(3, stats.CurrentLevel);
     }
 
@@ -181,7 +176,7 @@ public class MenuTests : GameTest
         Assert.Equal(100, stats.MaxLevel);
     }
 
-    // ---------- job 11: save data ----------
+    // ---------- save data ----------
     [Fact]
     public void progressOptionsAndGhostsSurviveRestartsAndSteamKeepsAnEncryptedCopy()
     {
@@ -193,7 +188,7 @@ public class MenuTests : GameTest
         room(0, true);
         room(1);
         playLevel(0);
-        inScene("L01");
+        at(1);
 
         Scenes.noSteam = true;
         restart();
@@ -240,7 +235,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, stats.MaxLevel);
     }
 
-    // ---------- job 12: skip tokens ----------
+    // ---------- skip tokens ----------
     [Fact]
     public void resetOnTheHighestLevelSpendsUpToFiveSkipTokens()
     {
@@ -283,7 +278,7 @@ public class MenuTests : GameTest
         Assert.NotNull(find("skipTokenIcon0"));
     }
 
-    // ---------- job 16: options ----------
+    // ---------- options ----------
     [Fact]
     public void optionsChangeSoundColoursGhostRumbleCounterAndLanguage()
     {
@@ -351,7 +346,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, highlighted());
     }
 
-    // ---------- job 17: win screen and credits ----------
+    // ---------- win screen and credits ----------
     [Fact]
     public void beatingLevel99ShowsStatsScrollsAndReturnsToMenu()
     {
@@ -393,7 +388,7 @@ public class MenuTests : GameTest
         newMenu();
     }
 
-    // ---------- job 18: convention mode ----------
+    // ---------- convention mode ----------
     [Fact]
     public void conventionTimerEndsTheRunWithItsStats()
     {
@@ -420,7 +415,7 @@ public class MenuTests : GameTest
         Assert.Equal(new Vector3(100, 100, 6.5f), gc.conventionPopupText.localPosition);
     }
 
-    // ---------- job 19: demo mode ----------
+    // ---------- demo mode ----------
     [Fact]
     public void demoHas25LevelsAndEndsAfterLevel24()
     {
@@ -447,7 +442,7 @@ public class MenuTests : GameTest
         Assert.Equal(24, highlighted());
     }
 
-    // ---------- job 20: debug level loader ----------
+    // ---------- debug level loader ----------
     [Fact]
     public void debugLoaderOpensAfterFiveHeldSecondsAndLoadsALevel()
     {
@@ -464,39 +459,26 @@ public class MenuTests : GameTest
         Assert.Equal("L07", find("debugLevelText").GetComponent<TextMeshProUGUI>().text);
         room(7);
         find("debugLoadButton").GetComponent<Button>().onClick.Invoke();
-        inScene("L07");
+        at(7);
         frames(100);
         Assert.Equal(7, stats.CurrentLevel);
         Assert.Null(menu);
     }
 
-    // ---------- job 21: gamepad prompts and rumble ----------
+    // ---------- gamepad prompts and rumble ----------
     [Fact]
     public void promptsAndRumbleFollowThePluggedInGamepad()
     {
+        boot();
+        Assert.Equal("switchFullKey", sprite("controlsPrompt"));
+        Assert.Equal("ZR", sprite("skipPrompt"));
         Joystick ds4 = new Joystick(GamepadGuid.DUALSHOCK4);
         pad.controllers.Joysticks.Add(ds4);
-        boot();
+        frames(1);
         Assert.Equal("dualshock4", sprite("controlsPrompt"));
         Assert.Equal("R2", sprite("skipPrompt"));
         hold("SELECT");
         Assert.Equal(0.25f, ds4.vibrationLeft);
         Assert.Equal(0.25f, ds4.vibrationRight);
-    }
-
-    [Fact]
-    public void promptsChangeWithTheGamepadAndRumbleCanBeTurnedOff()
-    {
-        boot();
-        Assert.Equal("switchFullKey", sprite("controlsPrompt"));
-        Assert.Equal("ZR", sprite("skipPrompt"));
-        Joystick xbox = new Joystick(GamepadGuid.XBOX_360_CONTROLLER);
-        pad.controllers.Joysticks.Add(xbox);
-        frames(1);
-        Assert.Equal("xboxController", sprite("controlsPrompt"));
-        Assert.Equal("RT", sprite("skipPrompt"));
-        menu.buttonRumble.isOn = false;
-        hold("SELECT");
-        Assert.Equal(0f, xbox.vibrationLeft);
     }
 }

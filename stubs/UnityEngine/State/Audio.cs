@@ -24,9 +24,8 @@ namespace UnityEngine
         public bool loop;
         public float time;
 
-        // Stand-in extras for tests: the clip last given to PlayOneShot, and how many one-shots were asked for.
+        // Stand-in extra for tests: the clip last given to PlayOneShot.
         public AudioClip lastOneShot;
-        public int oneShotCount;
 
         public int timeSamples
         {
@@ -40,7 +39,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             lastOneShot = clip;
-            oneShotCount++;
         }
     }
 }
