@@ -96,6 +96,7 @@ public class _ACH : MonoBehaviour
         foreach (KeyValuePair<AchievementKey, Achievement> entry in AchievementList)
         {
             _GC.playerStatsManager.resetAchievement(entry.Value.Key);
+            entry.Value.Unlocked = false;
         }
     }
 

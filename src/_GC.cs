@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
@@ -222,7 +223,7 @@ public class _GC : MonoBehaviour {
 
     public void winLevel(float goalTime, float platGoalTime, int goalRotations) {
         speedrunTime += Time.time - levelTimer;
-        speedrunTimeTracking += ("," + speedrunTime);
+        speedrunTimeTracking += ("," + speedrunTime.ToString(CultureInfo.InvariantCulture));
 
         playerStatsManager.addRotationsToTotal(numberOfRotations);
 
@@ -303,7 +304,7 @@ public class _GC : MonoBehaviour {
                 if(speedrunModeEnabled){
                     _ACH.UnlockAchievement(_ACH.AchievementKey.SPEEDSTER);
 
-                    speedrunTimeTracking += ("," + speedrunTime);
+                    speedrunTimeTracking += ("," + speedrunTime.ToString(CultureInfo.InvariantCulture));
                     
                     speedrunOldTime = playerStatsManager._currentStats.SpeedrunTotal;
                     if(speedrunTime < speedrunOldTime){

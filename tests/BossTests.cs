@@ -240,14 +240,26 @@ public class BossTests : GameTest
         Assert.InRange(boss.rightBlackWall.transform.position.x - boss.transform.position.x, 1.8f, 2.2f);
         Assert.InRange(boss.leftBlackWall.transform.position.x - boss.transform.position.x, -2.2f, -1.8f);
         boss = again(boss);
-        DumbTurretController turret = UnityEngine.Object.FindObjectOfType<DumbTurretController>();
         // a touch held for frames is one hit; the next, separate touch is the next
         FieldInfo hits = typeof(Boss4Controller).GetField("hitCounter", BindingFlags.NonPublic | BindingFlags.Instance);
         hit(boss, 4);
         Assert.Equal(1, hits.GetValue(boss));
         hit(boss);
         Assert.Equal(2, hits.GetValue(boss));
-        for (int i = 2; i < 15; i++)
+        for (int i = 2; i < 5; i++)
+            hit(boss);
+        // five bring on its enraged attacks; a lone hit ends them, and it goes back to its normal ones (the bottom wall
+        // no longer brought up) until they kill the player
+        hit(boss);
+        frames(20);
+        until(() =>
+        {
+            Assert.True(boss.bottomBlackWall.transform.position.y < -8.5f);
+            return stats.DeathTotal == 2;
+        }, 600);
+        boss = again(boss);
+        DumbTurretController turret = UnityEngine.Object.FindObjectOfType<DumbTurretController>();
+        for (int i = 0; i < 15; i++)
             hit(boss);
         // its death ends the shots in the air
         frames(40);
@@ -258,7 +270,7 @@ public class BossTests : GameTest
         Assert.True(unlocked("TRIUMPH"));
         Assert.Equal(500, turret.fireInterval);
         Assert.NotEqual(10f, turret.transform.position.x);
-        Assert.Equal(1, stats.DeathTotal);
+        Assert.Equal(2, stats.DeathTotal);
     }
 }
 
@@ -314,7 +326,8 @@ public class VisualEffectTests : GameTest
             Scenes.background();
         });
         playLevel(3);
-        // the level's background: a primary colour, 0.75x1 triangles over the 40x25 tile, remade every frame
+        // the level's background: a primary colour, 0.75x1 triangles over the 40x25 tile, remade every frame (the old
+        // mesh destroyed)
         Color primary = GameObject.Find("BackgroundFlat").GetComponent<Renderer>().material.color;
         Assert.Equal(primary, GameObject.Find("BackgroundTile").GetComponent<Renderer>().material.color);
         Assert.InRange(primary.g, 0.2f, 0.5f);
@@ -323,6 +336,7 @@ public class VisualEffectTests : GameTest
         Assert.Equal(54 * 25 * 3, before.vertexCount);
         frames(1);
         Assert.NotSame(before, tile.mesh);
+        Assert.True(before == null);
         Assert.Contains(primary, tile.mesh.colors);
         // the beam's wave: a strip of 11 vertex pairs from the emitter to the wall, moving
         MeshFilter wave = UnityEngine.Object.FindObjectOfType<WaveController>().GetComponent<MeshFilter>();

@@ -1,6 +1,7 @@
-// Shared by the tests: a fresh engine and data folder per test (removed after it), the start's scenes, input through
-// the Rewired stand-in.
+// Shared by the tests: a fresh engine and data folder per test (removed after it, as is a culture a test sets), the
+// start's scenes, input through the Rewired stand-in.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,6 +14,7 @@ public abstract class GameTest : IDisposable
     protected readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
     readonly string oldDataPath = Environment.GetEnvironmentVariable("COLORJUMPER_DATA");
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     protected readonly string dataPath;
 
     protected GameTest()
@@ -31,6 +33,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
         Engine.Reset();
         Rewired.ReInput.Reset();
         Environment.SetEnvironmentVariable("COLORJUMPER_DATA", oldDataPath);

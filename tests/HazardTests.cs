@@ -107,7 +107,7 @@ public class HazardTests : GameTest
         Assert.InRange(lo, -2.6f, -2.4f);
         Assert.InRange(hi, 2.4f, 2.6f);
         Assert.Equal(-0.5f, ly, 3);
-        Assert.InRange(wall, 14.5f, 14.6f);
+        Assert.InRange(wall, 14.44f, 14.5f);      // turned within a step of the wall, not inside it
         Assert.InRange(x("EnemyWall"), 6.9f, 7.2f);
         Assert.Equal(2, EnemyController.enemyCount);
         Assert.False(find("PlayerGoal").GetComponent<GoalController>().isGoalOpen);
@@ -190,6 +190,9 @@ public class HazardTests : GameTest
         Assert.False(bullet.GetComponent<BoxCollider2D>().enabled);
         Assert.False(seeker.GetComponentInChildren<MeshRenderer>().enabled);
         Assert.False(seeker.GetComponent<CircleCollider2D>().enabled);
+        Vector3 blown = seeker.transform.position;
+        frames(20);
+        Assert.Equal(blown, seeker.transform.position);
         Assert.Null(find("Projectile(Clone)"));
         Assert.Equal(0, deaths);
         noErrors();
@@ -210,6 +213,12 @@ public class HazardTests : GameTest
         Assert.True(py > -2, "pushed up: " + py);
         Assert.Equal(0, gc.numberOfRotations);
         Assert.Equal(0, deaths);
+        // turned off with the player in it (as boss 2 does): no push, and its sound fades out
+        AudioSource loop = Array.Find(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == level.yellowBeamSFX);
+        find("BeamUp").GetComponentInChildren<BeamController>().DisableBeam();
+        frames(60);
+        Assert.False(player.hittingBeam);
+        Assert.Equal(0, loop.volume);
         noErrors();
     }
 
@@ -222,10 +231,12 @@ public class HazardTests : GameTest
             Scenes.block("Blocker", C.gray, -5, -2, 1, 1);
             beam("BeamB", 0, 2, BeamController.BeamDirection.down, BeamController.BeamColor.blue);
             Scenes.block("Yellow", C.yellow, 0, -1, 1, 1);
+            beam("BeamOut", 0, 8, BeamController.BeamDirection.up, BeamController.BeamColor.blue);     // into open space
         });
         frames(5);
         Assert.Equal(3, find("BeamA").GetComponentInChildren<WaveController>().beamLength, 1);
         Assert.Equal(6.5f, find("BeamB").GetComponentInChildren<WaveController>().beamLength, 1);
+        Assert.False(find("BeamOut").GetComponentInChildren<WaveController>().GetComponent<MeshRenderer>().enabled);
         pad.setButton("RIGHT", true);
         until(() => deaths == 1, 100);
         Assert.InRange(px, -1, -0.5f);

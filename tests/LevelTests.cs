@@ -1,5 +1,6 @@
 // Playing a level, death and restart, keys and collectibles, replay, speedrun and ghosts.
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using C = HazardBlock.HazardColor;
@@ -213,6 +214,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ghostRecordedOnceBeatenAndReplayed()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         boot();
         room(0, 0);
         gc.playerStatsManager.setLevelTime(99, 900);     // the game is beaten
@@ -229,8 +231,8 @@ public class LevelTests : GameTest
         Assert.NotNull(ghost);
         frames(30);
         string[] f = rec[29].Split('|');
-        Assert.Equal(float.Parse(f[0]), ghost.transform.position.x, 2);
-        Assert.Equal(float.Parse(f[1]), ghost.transform.position.y, 2);
+        Assert.Equal(float.Parse(f[0], CultureInfo.InvariantCulture), ghost.transform.position.x, 2);
+        Assert.Equal(float.Parse(f[1], CultureInfo.InvariantCulture), ghost.transform.position.y, 2);
         Assert.Equal(-10f, x, 1);           // the player stays, the ghost walks
     }
 
@@ -259,9 +261,28 @@ public class LevelTests : GameTest
         Assert.Equal(1, stats.DeathTotal);
         at(0, first);
         Transform lift = GameObject.Find("Lift").transform;
-        frames(60);
+        for (int i = 0; i < 60; i++)
+        {
+            frames(1);
+            Assert.Equal(0, y - 0.5f - (lift.position.y + 0.25f), 2);      // on the lift, risen with it
+        }
         Assert.True(lift.position.y > -3);
-        Assert.InRange(y - 0.5f - (lift.position.y + 0.25f), -0.05f, 1f);   // on the lift, risen with it
+    }
+
+    // A bottom corner caught in a gray block whose top is below the player's middle: nothing beside the middle to push
+    // off from, so no shove sideways on either side.
+    [Fact]
+    public void aCornerInAGrayBlockBelowTheMiddleIsNotShovedAside()
+    {
+        boot();
+        room(0, 14, lc => Scenes.block("Step", C.gray, 0, -1, 1, 1));
+        playLevel(0);
+        foreach (float side in new[] { 1f, -1f })
+        {
+            player.transform.position = new Vector3(side * 0.95f, -0.05f, player.transform.position.z);
+            frames(1);
+            Assert.Equal(side * 0.95f, x, 2);
+        }
     }
 
     [Fact]
@@ -292,12 +313,14 @@ public class LevelTests : GameTest
     [Fact]
     public void goalKeepsTheBestTimeAndRotationsAndGivesMedals()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");     // a decimal comma
         boot();
         room(0, -8, lc => lc.platinumLevelTime = 0.5f);
         var s = gc.playerStatsManager;
         run(0, 0, 3);                        // about 3 s with 3 rotations (goal: 10 s, 2 rotations)
         float t = s.getLevelTime(0);
         Assert.InRange(t, 2, 4);
+        Assert.Equal(0, s.getLevelTime(1));
         Assert.Equal(3, s.getLevelRotations(0));
         Assert.Equal("10", "" + stats.LevelTimesMedal[0] + stats.LevelRotationsMedal[0]);
         run(0, 500, 1);                      // slower, 1 rotation
@@ -356,6 +379,7 @@ public class LevelTests : GameTest
     [Fact]
     public void speedrunPaceAgainstTheRecordAndOnlyALongPauseExits()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         boot();
         room(0);
         room(1);
@@ -365,6 +389,7 @@ public class LevelTests : GameTest
         at(0);
         walk();
         at(1);
+        Assert.Equal(2, gc.speedrunTimeTracking.Split(',').Length);
         Assert.Equal((gc.speedrunTime - 0.01f).ToString("F3"), hud("textRotation"));
         Assert.Equal(0.258f, textColor("textRotation").g);      // behind: red
         hold("PAUSE", 30);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -361,7 +362,7 @@ public class LevelController : MonoBehaviour
 		}
 
 		//CONVENTION MODE TIMER
-		if (_GC.conventionMode && gameActive)
+		if (_GC && _GC.conventionMode && gameActive)
 		{
 			//update timer
 			_GC.conventionTimer -= Time.deltaTime;
@@ -414,7 +415,7 @@ public class LevelController : MonoBehaviour
 				playerScript.GCFixedUpdate();
 
 				//-----PLAYER RECORDING-----
-				playerMovementRecord += (Mathf.Round(playerScript.transform.position.x * 100) / 100) + "|" + (Mathf.Round(playerScript.transform.position.y * 100) / 100) + "|" + (Mathf.Round(playerScript.getPlayerRotation() * 100) / 100) + ",";
+				playerMovementRecord += (Mathf.Round(playerScript.transform.position.x * 100) / 100).ToString(CultureInfo.InvariantCulture) + "|" + (Mathf.Round(playerScript.transform.position.y * 100) / 100).ToString(CultureInfo.InvariantCulture) + "|" + (Mathf.Round(playerScript.getPlayerRotation() * 100) / 100).ToString(CultureInfo.InvariantCulture) + ",";
 			}
 
 			//ENVIRONMENT
@@ -614,6 +615,8 @@ public class LevelController : MonoBehaviour
 		{
 			player.GetComponentInChildren<SpriteRenderer>().enabled = true;
 		}
+		else
+			yield break;
 
 		// if ghost exists
 		int currentLevel = _GC.playerStatsManager._currentStats.CurrentLevel;

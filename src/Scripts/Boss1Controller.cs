@@ -278,7 +278,7 @@ public class Boss1Controller : MonoBehaviour
 
             for (int i = 0; i < 5; i++)
             {
-                transform.Translate(0f, 1 / (i + 1) * 1.5f, 0f);
+                transform.Translate(0f, 1f / (i + 1) * 1.5f, 0f);
                 yield return new WaitForFixedUpdate();
             }
 

@@ -406,7 +406,7 @@ public class MenuController : MonoBehaviour
 		if (this._GC && this._GC.mainMenuActive)
 		{
 			this._GC.textUI.transform.position = new Vector3(-3.5f, 30f, 1f);
-			this.levelListHolder.transform.position = Vector3.Lerp(this.levelListHolder.transform.position, new Vector3(-this.selectedLevelXTarget, 0f, 50f), Time.fixedDeltaTime * 18f);
+			this.levelListHolder.transform.position = Vector3.Lerp(this.levelListHolder.transform.position, new Vector3(-this.selectedLevelXTarget, 0f, 50f), Time.deltaTime * 18f);
 			if (this.lockTileObject)
 			{
 				this.skipTokenText.transform.position = new Vector3(this.lockTileObject.transform.position.x, 1.75f, -10f);
@@ -592,7 +592,7 @@ public class MenuController : MonoBehaviour
 				}
 			}
 		}
-		if (_IN.InputPress["SELECT"] && !this.loadingLevelAnimation && !resetStatsAnim)
+		if (_IN.InputPress["SELECT"] && !this.loadingLevelAnimation && !resetStatsAnim && this._GC && this._GC.mainMenuActive)
 		{
 			this._AC.playSound(this._AC.menuConfirm);
 			Rumble.start(0.25f, 0.1f, RumbleType.UI_HEAVY, true);

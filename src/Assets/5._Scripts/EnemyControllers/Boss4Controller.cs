@@ -259,6 +259,8 @@ public class Boss4Controller : MonoBehaviour
 	{
 		this.followPlayer = false;
 		this.lockLeftWall = (this.lockRightWall = true);
+		this.lockBottomWall = false;
+		this.followSpeed = 1f;
 		UnityEngine.Object.Destroy(this.colorShield);
 		this._AC.playSound(this._AC.bossBonk);
 		GameObject bossHitParticlesGO = UnityEngine.Object.Instantiate<GameObject>(this.bossHitParticles, base.transform.position + new Vector3(0f, 0f, 5f), Quaternion.identity);
@@ -280,6 +282,7 @@ public class Boss4Controller : MonoBehaviour
 		UnityEngine.Object.Destroy(bossHitParticlesGO, 7f);
 		this.hitCounter++;
 		base.StopCoroutine("bossAttackPattern");
+		base.StopCoroutine("bossAttackEnrage");
 		if (this.hitCounter == 5)
 		{
 			base.GetComponent<BoxCollider2D>().enabled = false;
@@ -353,7 +356,7 @@ public class Boss4Controller : MonoBehaviour
 			base.GetComponent<BoxCollider2D>().enabled = true;
 			this.hitCounter = 0;
 		}
-		base.StartCoroutine("bossAttackEnrage");
+		base.StartCoroutine("bossAttackPattern");
 		yield break;
 	}
 

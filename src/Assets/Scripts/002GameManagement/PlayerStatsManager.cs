@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [Serializable]
 public class PlayerStats
@@ -189,19 +190,19 @@ public class PlayerStatsManager
     {
         string levelTimes = _currentStats.LevelTimes;
         string[] chars = levelTimes.Split(',');
-        chars[index] = time.ToString();
+        chars[index] = time.ToString(CultureInfo.InvariantCulture);
         levelTimes = string.Join(",", chars);
         _currentStats.LevelTimes = levelTimes;
     }
 
     public float getLevelTime(int index)
     {
-        return float.Parse(_currentStats.LevelTimes.Split(',')[index]);
+        return float.Parse(_currentStats.LevelTimes.Split(',')[index], CultureInfo.InvariantCulture);
     }
 
     public float getSpeedrunPaceTime(int index)
     {
-        return float.Parse(_currentStats.SpeedrunTimes.Split(',')[index]);
+        return float.Parse(_currentStats.SpeedrunTimes.Split(',')[index], CultureInfo.InvariantCulture);
     }
 
     public void setLevelRotations(int index, int rotations)

@@ -56,7 +56,7 @@ public class SteamIntegration : MonoBehaviour
             {
                 Debug.Log("Steam data found");
 
-                if (JsonUtility.ToJson(steamStats) != "{}" || steamStats.VersionNumber != "")
+                if (JsonUtility.ToJson(steamStats) != "{}" && steamStats.VersionNumber != "")
                 {
                     _GC.playerStatsManager._currentStats = steamStats;
                 }
@@ -201,6 +201,7 @@ public class SteamIntegration : MonoBehaviour
             {
                 timeoutCount++;
                 yield return new WaitForFixedUpdate();
+                steamAchievementList = Client.Instance.Achievements.All;
             }
 
             if (timeoutCount < 600)

@@ -272,7 +272,7 @@ public class BeamController : MonoBehaviour
                     200f, layerMask);
 
                 //If the raycast has hit a player or has hit something at a distance of zero, break early
-                if (hitInfo.transform.name == "PlayerObject(Clone)" || hitInfo.transform.name.StartsWith("Enemy", System.StringComparison.Ordinal) || hitInfo.distance == 0)
+                if (!hitInfo || hitInfo.transform.name == "PlayerObject(Clone)" || hitInfo.transform.name.StartsWith("Enemy", System.StringComparison.Ordinal) || hitInfo.distance == 0)
                     break;
 
                 //hrt = check if the block has the hazard block script
@@ -308,7 +308,7 @@ public class BeamController : MonoBehaviour
                     200f, layerMask);
 
                 //If the raycast has hit a player or has hit something at a distance of zero, break early
-                if (hit2Info.transform.name == "PlayerObject(Clone)" || hit2Info.transform.name.StartsWith("Enemy", System.StringComparison.Ordinal) || hit2Info.distance == 0)
+                if (!hit2Info || hit2Info.transform.name == "PlayerObject(Clone)" || hit2Info.transform.name.StartsWith("Enemy", System.StringComparison.Ordinal) || hit2Info.distance == 0)
                     break;
 
                 //rt = check if the block has the hazard block script
@@ -387,7 +387,7 @@ public class BeamController : MonoBehaviour
             RaycastHit2D hit = hitInfo.distance < hit2Info.distance ? hitInfo : hit2Info;
 
             //if the beam raycast hits a player, call the playerDie() function while passing the beam color
-            if (hit.transform.gameObject.tag == "Player")
+            if (hit && hit.transform.gameObject.tag == "Player")
             {
                 PlayerController tempPlayerObject = hit.transform.gameObject.GetComponent<PlayerController>();
 
@@ -481,6 +481,12 @@ public class BeamController : MonoBehaviour
     public void DisableBeam()
     {
         beamEnabled = false;
+        if (hittingPlayer)
+        {
+            hittingPlayer = false;
+            playerObject.GetComponent<PlayerController>().hittingBeam = false;
+            _AC.stopSoundLoop(beamSoundIndex);
+        }
         particleStart.SetActive(false);
         particleEnd.SetActive(false);
         particleMid.SetActive(false);

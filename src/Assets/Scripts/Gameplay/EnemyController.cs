@@ -67,7 +67,7 @@ public class EnemyController : MonoBehaviour {
 
 //			Second check: HORIZONTAL collision check
 			Vector3 checkPosition2 = new Vector3(objectCollider.bounds.size.x/2+0.001f,0,0) *(facingRight? 1: -1);
-			RaycastHit2D horizontalRaycastCheck = Physics2D.Raycast(transform.position + checkPosition2, Vector2.right * (facingRight ? 1: -1), Mathf.Abs(velocity.x), collisionMask);
+			RaycastHit2D horizontalRaycastCheck = Physics2D.Raycast(transform.position + checkPosition2, Vector2.right * (facingRight ? 1: -1), enemySpeed, collisionMask);
 			if (horizontalRaycastCheck) {
 				velocity.x = horizontalRaycastCheck.distance;
 				facingRight = !facingRight;

@@ -94,6 +94,9 @@ public class ProjectileController : MonoBehaviour {
 		yield return new WaitForSeconds(seekTimeout);
 		seeking = false;
 		yield return new WaitForSeconds(3);
-		StartCoroutine("killProjectile", new Vector2(transform.position.x,transform.position.y));
+		if (isActive) {
+			isActive = false;
+			StartCoroutine("killProjectile", new Vector2(transform.position.x,transform.position.y));
+		}
 	}
 }

@@ -12,6 +12,7 @@ public class BackgroundController : MonoBehaviour {
     GameObject backgroundTile;
 	float fieldWidth;
 	float fieldHeight;
+	Mesh meshMain;
 
 	// Use this for initialization
 	void Start () {  
@@ -92,7 +93,8 @@ public class BackgroundController : MonoBehaviour {
 			}
 		}
 
-		Mesh meshMain = new Mesh ();
+		if (meshMain) Destroy(meshMain);
+		meshMain = new Mesh ();
 		meshMain.vertices = newVertices;
 		meshMain.triangles = indices;
 		meshMain.colors = colors;

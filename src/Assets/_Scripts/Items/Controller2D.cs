@@ -302,6 +302,7 @@ public class Controller2D
 
         if (touchingMid) // If we detected middle/solid collison
         {
+            bool onMovingPlatform = movePlatformVelocity != 0;
             // Check if we detected that the player was on top of a moving platform
             if (movePlatformVelocity == 0)
             {
@@ -322,7 +323,7 @@ public class Controller2D
             if (movePlatformVelocity != 0)
             {
                 Debug.Log("Correcting player stuck in solid wall.");
-                velocity.y += 0.52f - movePlatformVelocity;
+                velocity.y += onMovingPlatform ? movePlatformVelocity : 0.52f - movePlatformVelocity;
             }
         }
         else // Player not on middle collider, check if right and left are touching
@@ -332,13 +333,15 @@ public class Controller2D
             {
                 velocity.y += movePlatformVelocity;
                 RaycastHit2D rayInfo2 = Physics2D.Raycast(objectCollider.transform.position, Vector2.left, 1f, collisionMask);
-                velocity.x += 0.5f - rayInfo2.distance;
+                if (rayInfo2)
+                    velocity.x += 0.5f - rayInfo2.distance;
             }
             else if (touchingRight)
             {
                 velocity.y += movePlatformVelocity;
                 RaycastHit2D rayInfo2 = Physics2D.Raycast(objectCollider.transform.position, Vector2.right, 1f, collisionMask);
-                velocity.x -= 0.5f - rayInfo2.distance;
+                if (rayInfo2)
+                    velocity.x -= 0.5f - rayInfo2.distance;
             }
         }
     }

@@ -34,14 +34,24 @@ public class CollectibleIconStatic : MonoBehaviour
     {
         collectGlow.transform.localScale = new Vector3(4f, 4f, 1f);
         collectGlowRotate.transform.localScale = new Vector3(4f, 4f, 1f);
-        Destroy(GameObject.Find("Quad"));
-        Destroy(GameObject.Find("Quad (1)"));
-        Destroy(GameObject.Find("Quad (2)"));
-        Destroy(GameObject.Find("Quad (3)"));
-        Destroy(GameObject.Find("Quad (4)"));
-        Destroy(GameObject.Find("Quad (5)"));
+        Destroy(childNamed("Quad"));
+        Destroy(childNamed("Quad (1)"));
+        Destroy(childNamed("Quad (2)"));
+        Destroy(childNamed("Quad (3)"));
+        Destroy(childNamed("Quad (4)"));
+        Destroy(childNamed("Quad (5)"));
 
         StartCoroutine("destroyAnim");
+    }
+
+    private GameObject childNamed(string childName)
+    {
+        foreach (Transform child in GetComponentsInChildren<Transform>())
+        {
+            if (child.name == childName)
+                return child.gameObject;
+        }
+        return null;
     }
 
     private IEnumerator destroyAnim()
