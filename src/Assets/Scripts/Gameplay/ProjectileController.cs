@@ -75,6 +75,7 @@ public class ProjectileController : MonoBehaviour {
 	}
 
 	public void killProjectile(Vector2 hitPoint) {
+		isActive = false;
 		ParticleSystem.EmissionModule emissionModule = GetComponentInChildren<ParticleSystem>().emission;
 
 		GetComponentInChildren<MeshRenderer>().enabled = false;
@@ -94,9 +95,7 @@ public class ProjectileController : MonoBehaviour {
 		yield return new WaitForSeconds(seekTimeout);
 		seeking = false;
 		yield return new WaitForSeconds(3);
-		if (isActive) {
-			isActive = false;
+		if (isActive)
 			StartCoroutine("killProjectile", new Vector2(transform.position.x,transform.position.y));
-		}
 	}
 }
