@@ -15,7 +15,7 @@ public class MenuController : MonoBehaviour
 
 	private _AC _AC;
 
-	public static MenuController.DebugLoadLevelEvent onDebugLoadLevel;
+	public static DebugLoadLevelEvent onDebugLoadLevel;
 
 	public static LanguageChangeEvent onLanguageChange;
 
@@ -137,13 +137,13 @@ public class MenuController : MonoBehaviour
 
 	public void debugLoadLevelHandler(int _level)
 	{
-		this.deleteSaveButtonSureHandler(1f);
-		this.unloadMenuAndLoadLevel(_level);
+		deleteSaveButtonSureHandler(1f);
+		unloadMenuAndLoadLevel(_level);
 	}
 
 	private void OnDestroy()
 	{
-		onDebugLoadLevel -= this.debugLoadLevelHandler;
+		onDebugLoadLevel -= debugLoadLevelHandler;
 	}
 
 	// Use this for initialization
@@ -151,120 +151,120 @@ public class MenuController : MonoBehaviour
 	{
 		if (_GC.instance)
 		{
-			this._GC = _GC.instance;
-			this._AC = _AC.instance;
-			this._GC.replayLevel = false;
-			if (this._GC.speedrunModeEnabled)
+			_GC = _GC.instance;
+			_AC = _AC.instance;
+			_GC.replayLevel = false;
+			if (_GC.speedrunModeEnabled)
 			{
-				this._GC.speedrunModeEnabled = false;
-				this._GC.playerStatsManager._currentStats.CurrentLevel = 0;
+				_GC.speedrunModeEnabled = false;
+				_GC.playerStatsManager._currentStats.CurrentLevel = 0;
 			}
-			this._GC.textUI.transform.position = new Vector3(-3.5f, 30f, 1f);
+			_GC.textUI.transform.position = new Vector3(-3.5f, 30f, 1f);
 			GameObject.Find("Background").GetComponent<MeshRenderer>().enabled = true;
-			this._GC.gameCamera.GetComponent<CameraController>().snapToPosition(new Vector3(0f, 0f, -10f));
-			GameObject.Find("versionNumber").GetComponent<TextMeshProUGUI>().text = this._GC.versionNumber;
-			if (this._GC.demoMode)
+			_GC.gameCamera.GetComponent<CameraController>().snapToPosition(new Vector3(0f, 0f, -10f));
+			GameObject.Find("versionNumber").GetComponent<TextMeshProUGUI>().text = _GC.versionNumber;
+			if (_GC.demoMode)
 			{
-				GameObject.Find("DemoMode").GetComponent<SpriteRenderer>().enabled = (this._GC.demoMode = true);
+				GameObject.Find("DemoMode").GetComponent<SpriteRenderer>().enabled = true;
 			}
-			if (this._GC.conventionMode)
+			if (_GC.conventionMode)
 			{
 				GameObject.Find("ConventionMode").GetComponentInChildren<SpriteRenderer>().enabled = true;
 			}
 			GameObject.Find("textPBRotation").GetComponent<TextMesh>().text = "(PB)";
 			GameObject.Find("textPB").GetComponent<TextMesh>().text = "(PB)";
-			this.levelSelectBackground = GameObject.Find("LevelSelectBackground");
-			this.audioVolume = GameOptionsManager.getAudioVolume();
-			this.musicVolumeSet((float)this.audioVolume);
-			this.sfxVolume = GameOptionsManager.getSFXVolume();
-			this.sfxVolumeSet((float)this.sfxVolume);
-			this.lockTileObject = GameObject.Find("lockTile");
-			this.skipTokenText = GameObject.Find("skipTokens");
-			this.currentMaxLevel = this._GC.playerStatsManager._currentStats.MaxLevel;
-			if (this._GC.demoMode && this.currentMaxLevel > 24)
+			levelSelectBackground = GameObject.Find("LevelSelectBackground");
+			audioVolume = GameOptionsManager.getAudioVolume();
+			musicVolumeSet(audioVolume);
+			sfxVolume = GameOptionsManager.getSFXVolume();
+			sfxVolumeSet(sfxVolume);
+			lockTileObject = GameObject.Find("lockTile");
+			skipTokenText = GameObject.Find("skipTokens");
+			currentMaxLevel = _GC.playerStatsManager._currentStats.MaxLevel;
+			if (_GC.demoMode && currentMaxLevel > 24)
 			{
-				this.currentMaxLevel = 24;
+				currentMaxLevel = 24;
 			}
-			if (this.currentMaxLevel > 99 || (this._GC.demoMode && this.currentMaxLevel > 23))
+			if (currentMaxLevel > 99 || (_GC.demoMode && currentMaxLevel > 23))
 			{
-				this.currentMaxLevel = 99 + this._GC.playerStatsManager.collectibleCount();
-				UnityEngine.Object.Destroy(this.lockTileObject);
+				currentMaxLevel = 99 + _GC.playerStatsManager.collectibleCount();
+				Destroy(lockTileObject);
 			}
-			this.clearLevelList();
-			this.generateMainLevelList();
-			this._GC.mainMenuLoaded = true;
-			this.colorblindButtonSet(GameOptionsManager.getColorBlindMode());
+			clearLevelList();
+			generateMainLevelList();
+			_GC.mainMenuLoaded = true;
+			colorblindButtonSet(GameOptionsManager.getColorBlindMode());
 
-			this.rotationButtonSet();
-			this.ghostButtonSet(GameOptionsManager.getGhostMode());
+			rotationButtonSet();
+			ghostButtonSet(GameOptionsManager.getGhostMode());
 			
-			this.rumbleButtonSet(GameOptionsManager.getUseRumble());
+			rumbleButtonSet(GameOptionsManager.getUseRumble());
 			
-			this.languageSliderSet(GameOptionsManager.getLanguage());
-			MenuController.onDebugLoadLevel += this.debugLoadLevelHandler;
+			languageSliderSet(GameOptionsManager.getLanguage());
+			onDebugLoadLevel += debugLoadLevelHandler;
 		}
 		else
 		{
-			this.sceneName = SceneManager.GetActiveScene().name;
-			base.StartCoroutine("loadInit");
+			sceneName = SceneManager.GetActiveScene().name;
+			StartCoroutine("loadInit");
 		}
 	}
 
 	private void musicVolumeSet(float value)
 	{
-		this.audioLevelSlider.value = value;
+		audioLevelSlider.value = value;
 	}
 
 	public void musicSliderHandler(float value)
 	{
-		this._AC.playSound(this._AC.menuSelect);
-		if (this.audioMuted)
+		_AC.playSound(_AC.menuSelect);
+		if (audioMuted)
 		{
-			this.toggleAudioMute();
+			toggleAudioMute();
 		}
-		this.audioVolume = (int)value;
-		this._AC.updateAudioVolume(this.audioVolume);
+		audioVolume = (int)value;
+		_AC.updateAudioVolume(audioVolume);
 	}
 
 	private void sfxVolumeSet(float value)
 	{
-		this.sfxLevelSlider.value = value;
+		sfxLevelSlider.value = value;
 	}
 
 	public void sfxVolumeHandler(float value)
 	{
-		this._AC.playSound(this._AC.menuSelect);
-		if (this.sfxMuted)
+		_AC.playSound(_AC.menuSelect);
+		if (sfxMuted)
 		{
-			this.toggleSFXMute();
+			toggleSFXMute();
 		}
-		this.sfxVolume = (int)value;
-		this._AC.updateSFXVolume(this.sfxVolume);
+		sfxVolume = (int)value;
+		_AC.updateSFXVolume(sfxVolume);
 	}
 
 	public void optionsButtonHandler()
 	{
-		this.eventSystem.SetSelectedGameObject(null);
+		eventSystem.SetSelectedGameObject(null);
 		animator.SetTrigger("goToOptions");
 		inOptionsMenu = true;
 		BrariZo.Timer timer = new BrariZo.Timer(350, delegate()
 		{
-			this.eventSystem.UpdateModules();
-			this.eventSystem.SetSelectedGameObject(this.buttonReturn.gameObject);
+			eventSystem.UpdateModules();
+			eventSystem.SetSelectedGameObject(buttonReturn.gameObject);
 		}, 1);
 		timer.start();
 	}
 
 	public void creditsButtonHandler()
 	{
-		this._GC.loadCreditsOnly = true;
-		this._GC.StartCoroutine("loadSceneByString", "WinScreen");
+		_GC.loadCreditsOnly = true;
+		_GC.StartCoroutine("loadSceneByString", "WinScreen");
 	}
 
 	public void quitButtonHandler()
 	{
-		this._GC.playerStatsManager._currentStats.CurrentLevel = this.selectedLevel;
-		this._GC.playerStatsManager.UpdateStats();
+		_GC.playerStatsManager._currentStats.CurrentLevel = selectedLevel;
+		_GC.playerStatsManager.UpdateStats();
 		Application.Quit();
 	}
 
@@ -273,7 +273,7 @@ public class MenuController : MonoBehaviour
 		if (Screen.fullScreen)
 		{
 			Screen.fullScreen = false;
-			Screen.SetResolution(Mathf.FloorToInt((float)Screen.currentResolution.width * 0.8f), Mathf.FloorToInt((float)Screen.currentResolution.height * 0.8f), false);
+			Screen.SetResolution(Mathf.FloorToInt(Screen.currentResolution.width * 0.8f), Mathf.FloorToInt(Screen.currentResolution.height * 0.8f), false);
 		}
 		else
 		{
@@ -285,58 +285,58 @@ public class MenuController : MonoBehaviour
 	public void returnButtonHandler()
 	{
 		Rumble.start(0.25f, 0.1f, RumbleType.UI_HEAVY, true);
-		this.eventSystem.SetSelectedGameObject(null);
+		eventSystem.SetSelectedGameObject(null);
 		animator.SetTrigger("returnToMain");
 		inOptionsMenu = false;
 		BrariZo.Timer timer = new BrariZo.Timer(350, delegate()
 		{
-			this.eventSystem.SetSelectedGameObject(this.buttonOptions.gameObject);
+			eventSystem.SetSelectedGameObject(buttonOptions.gameObject);
 		}, 1);
 		timer.start();
 	}
 
 	public void rotationButtonSet()
 	{
-		this.rotationButtonHandler(false);
+		rotationButtonHandler(false);
 	}
 
 	public void rotationButtonHandler(bool toggle = true)
 	{
 		if (toggle)
 		{
-			this._GC.rotationCounterDegrees = !this._GC.rotationCounterDegrees;
+			_GC.rotationCounterDegrees = !_GC.rotationCounterDegrees;
 		}
-		GameOptionsManager.setShowDegrees(this._GC.rotationCounterDegrees);
-		this.buttonRotationDegreesValue.SetActive(this._GC.rotationCounterDegrees);
-		this.buttonRotationCountValue.SetActive(!this._GC.rotationCounterDegrees);
+		GameOptionsManager.setShowDegrees(_GC.rotationCounterDegrees);
+		buttonRotationDegreesValue.SetActive(_GC.rotationCounterDegrees);
+		buttonRotationCountValue.SetActive(!_GC.rotationCounterDegrees);
 	}
 
 	private void colorblindButtonSet(bool value)
 	{
-		this.buttonColorblind.isOn = value;
+		buttonColorblind.isOn = value;
 		staticAssetsAnimator.SetBool("colorblindEnabled", value);
 	}
 
 	public void colorblindButtonHandler(bool value)
 	{
 		staticAssetsAnimator.SetBool("colorblindEnabled", value);
-		this._GC.toggleColorBlind(value);
+		_GC.toggleColorBlind(value);
 	}
 	
 	private void ghostButtonSet(bool value)
 	{
-		this.buttonGhost.isOn = value;
+		buttonGhost.isOn = value;
 	}
 
 	public void ghostButtonHandler(bool value)
 	{
-		this._GC.ghostModeEnabled = value;
-		GameOptionsManager.setGhostMode(this._GC.ghostModeEnabled);
+		_GC.ghostModeEnabled = value;
+		GameOptionsManager.setGhostMode(_GC.ghostModeEnabled);
 	}
 	
 	private void rumbleButtonSet(bool value)
 	{
-		this.buttonRumble.isOn = value;
+		buttonRumble.isOn = value;
 	}
 
 	public void rumbleButtonHandler(bool value)
@@ -352,12 +352,12 @@ public class MenuController : MonoBehaviour
 	{
 		BrariZo.Timer timer = new BrariZo.Timer(150, delegate()
 		{
-			this.eventSystem.SetSelectedGameObject(null);
-			this.buttonDeleteSave.gameObject.SetActive(false);
-			this.buttonDeleteSaveSure.gameObject.SetActive(true);
-			this.buttonDeleteSaveSure.GetComponent<TextLocalizationAtlas>().languageChangeHandler(GameOptionsManager.getLanguage());
-			this.buttonDeleteSaveSure.value = 0f;
-			this.eventSystem.SetSelectedGameObject(this.buttonDeleteSaveSure.gameObject);
+			eventSystem.SetSelectedGameObject(null);
+			buttonDeleteSave.gameObject.SetActive(false);
+			buttonDeleteSaveSure.gameObject.SetActive(true);
+			buttonDeleteSaveSure.GetComponent<TextLocalizationAtlas>().languageChangeHandler(GameOptionsManager.getLanguage());
+			buttonDeleteSaveSure.value = 0f;
+			eventSystem.SetSelectedGameObject(buttonDeleteSaveSure.gameObject);
 		}, 1);
 		timer.start();
 	}
@@ -366,54 +366,54 @@ public class MenuController : MonoBehaviour
 	{
 		if (value == 1f)
 		{
-			this.resetStatsAnim = true;
-			this._GC.playerStatsManager.ResetAllStats();
-			this._GC.ghostRecordingManager.clearRecordings();
-			this._GC.fadeColor = Color.black;
-			this._GC.fadeSpeed = 0.25f;
-			this._GC.StartCoroutine("loadSceneByString", "MainMenu");
+			resetStatsAnim = true;
+			_GC.playerStatsManager.ResetAllStats();
+			_GC.ghostRecordingManager.clearRecordings();
+			_GC.fadeColor = Color.black;
+			_GC.fadeSpeed = 0.25f;
+			_GC.StartCoroutine("loadSceneByString", "MainMenu");
 		}
 		else
 		{
-			this.buttonDeleteSave.gameObject.SetActive(true);
-			this.buttonDeleteSaveSure.gameObject.SetActive(false);
-			this.eventSystem.SetSelectedGameObject(this.buttonDeleteSave.gameObject);
+			buttonDeleteSave.gameObject.SetActive(true);
+			buttonDeleteSaveSure.gameObject.SetActive(false);
+			eventSystem.SetSelectedGameObject(buttonDeleteSave.gameObject);
 		}
 	}
 
 	private void languageSliderSet(float value)
 	{
-		this.buttonLanguage.value = value;
+		buttonLanguage.value = value;
 	}
 
 	public void languageSliderHandler(float value)
 	{
-		if (MenuController.onLanguageChange != null)
+		if (onLanguageChange != null)
 		{
-			MenuController.onLanguageChange.Invoke((int)value);
+			onLanguageChange.Invoke((int)value);
 		}
-		this.languageChoice = (int)value;
+		languageChoice = (int)value;
 		GameOptionsManager.setLanguage((int)value);
-		if (GameObject.Find("levelBtn" + this.selectedLevel + "/LoopModeText"))
+		if (GameObject.Find("levelBtn" + selectedLevel + "/LoopModeText"))
 		{
-			GameObject.Find("levelBtn" + this.selectedLevel + "/LoopModeText").GetComponent<Animator>().SetInteger("LanguageChoice", this.languageChoice);
+			GameObject.Find("levelBtn" + selectedLevel + "/LoopModeText").GetComponent<Animator>().SetInteger("LanguageChoice", languageChoice);
 		}
 	}
 
 	// Update is called once per frame
 	private void Update()
 	{
-		if (this._GC && this._GC.mainMenuActive)
+		if (_GC && _GC.mainMenuActive)
 		{
-			this._GC.textUI.transform.position = new Vector3(-3.5f, 30f, 1f);
-			this.levelListHolder.transform.position = Vector3.Lerp(this.levelListHolder.transform.position, new Vector3(-this.selectedLevelXTarget, 0f, 50f), Time.deltaTime * 18f);
-			if (this.lockTileObject)
+			_GC.textUI.transform.position = new Vector3(-3.5f, 30f, 1f);
+			levelListHolder.transform.position = Vector3.Lerp(levelListHolder.transform.position, new Vector3(-selectedLevelXTarget, 0f, 50f), Time.deltaTime * 18f);
+			if (lockTileObject)
 			{
-				this.skipTokenText.transform.position = new Vector3(this.lockTileObject.transform.position.x, 1.75f, -10f);
+				skipTokenText.transform.position = new Vector3(lockTileObject.transform.position.x, 1.75f, -10f);
 			}
 			else
 			{
-				this.skipTokenText.transform.position = new Vector3(200f, 0f, 0f);
+				skipTokenText.transform.position = new Vector3(200f, 0f, 0f);
 			}
 			if (_IN.InputPress["BACK"] && inOptionsMenu && !usingLevelSelect && !buttonDeleteSaveSure.gameObject.activeSelf)
 			{
@@ -425,146 +425,146 @@ public class MenuController : MonoBehaviour
 				{
 					if (!menuShaking)
 					{
-						this._AC.playSound(this._AC.skipFail);
-						base.StartCoroutine("MenuShake");
+						_AC.playSound(_AC.skipFail);
+						StartCoroutine("MenuShake");
 					}
 				}
-				else if (!this.movingLock)
+				else if (!movingLock)
 				{
-					GameObject.Find("levelBtn" + (this.selectedLevel + 1) + "/textLevelNum").GetComponent<TextMesh>().color = Color.white;
-					this._GC.playerStatsManager._currentStats.MaxLevel++;
-					this._GC.playerStatsManager.UpdateStats();
-					GameObject levelButton = GameObject.Find("levelBtn" + this.selectedLevel);
-					GameObject placedToken = UnityEngine.Object.Instantiate<GameObject>(this.iconSkipToken);
+					GameObject.Find("levelBtn" + (selectedLevel + 1) + "/textLevelNum").GetComponent<TextMesh>().color = Color.white;
+					_GC.playerStatsManager._currentStats.MaxLevel++;
+					_GC.playerStatsManager.UpdateStats();
+					GameObject levelButton = GameObject.Find("levelBtn" + selectedLevel);
+					GameObject placedToken = Instantiate(iconSkipToken);
 					placedToken.transform.parent = levelButton.transform;
 					placedToken.transform.localPosition = new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(-0.2f, 0.2f), -1f);
-					placedToken.transform.rotation = Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(-30, 30));
+					placedToken.transform.rotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-30, 30));
 					placedToken.GetComponent<Animator>().SetTrigger("tokenAppear");
-					GameObject usedTokenIcon = GameObject.Find("skipTokenIcon" + this.skippedLevels);
-					usedTokenIcon.transform.parent = base.transform.parent;
+					GameObject usedTokenIcon = GameObject.Find("skipTokenIcon" + skippedLevels);
+					usedTokenIcon.transform.parent = transform.parent;
 					usedTokenIcon.GetComponent<Animator>().SetTrigger("tokenDisappear");
-					base.StartCoroutine("skipTokenRise", usedTokenIcon);
-					UnityEngine.Object.Destroy(usedTokenIcon, 2f);
-					this._AC.playSound(this._AC.skipUse);
+					StartCoroutine("skipTokenRise", usedTokenIcon);
+					Destroy(usedTokenIcon, 2f);
+					_AC.playSound(_AC.skipUse);
 					Rumble.start(0.4f, 0.25f, RumbleType.RESET, true);
-					base.StartCoroutine("moveLockTile");
-					this.skippedLevels++;
-					this.currentMaxLevel++;
+					StartCoroutine("moveLockTile");
+					skippedLevels++;
+					currentMaxLevel++;
 				}
 			}
 			if (_IN.InputPress["LEFT"] || _IN.InputPress["RIGHT"])
 			{
-				if (this.menuShaking)
+				if (menuShaking)
 				{
 					StopCoroutine("MenuShake");
-					this.menuShaking = false;
-					updateLevelListPosition(this.selectedLevel);
+					menuShaking = false;
+					updateLevelListPosition(selectedLevel);
 				}
 				Rumble.start(0f, 0f, RumbleType.UI_LIGHT, true);
 			}
 			if (!_IN.InputDown["LEFT"] && !_IN.InputDown["RIGHT"])
 			{
-				this.buttonHeldTimeout = 0.15f;
+				buttonHeldTimeout = 0.15f;
 			}
 			else
 			{
-				if (_IN.InputDown["LEFT"] && Time.time > this.buttonHeldTimer)
+				if (_IN.InputDown["LEFT"] && Time.time > buttonHeldTimer)
 				{
-					if (this.usingLevelSelect)
+					if (usingLevelSelect)
 					{
-						this.eventSystem.SetSelectedGameObject(this.levelSelectDummyButton);
-						if (this.selectedLevel > -1)
+						eventSystem.SetSelectedGameObject(levelSelectDummyButton);
+						if (selectedLevel > -1)
 						{
-							this._AC.playSound(this._AC.menuSelect);
-							this.clearLoopMode();
-							GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
-							this.updateLevelListPosition(this.selectedLevel - 1);
+							_AC.playSound(_AC.menuSelect);
+							clearLoopMode();
+							GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
+							updateLevelListPosition(selectedLevel - 1);
 						}
 						else
 						{
 							levelListHolder.transform.position = levelListHolder.transform.position + new Vector3(0.15f, 0f, 0f);
-							this.buttonHeldTimeout = 0.15f;
+							buttonHeldTimeout = 0.15f;
 						}
 					}
 				}
 				else
 				{
-					if (_IN.InputDown["RIGHT"] && Time.time > this.buttonHeldTimer && this.usingLevelSelect)
+					if (_IN.InputDown["RIGHT"] && Time.time > buttonHeldTimer && usingLevelSelect)
 					{
-						this.eventSystem.SetSelectedGameObject(this.levelSelectDummyButton);
-						if (this.selectedLevel < this.currentMaxLevel)
+						eventSystem.SetSelectedGameObject(levelSelectDummyButton);
+						if (selectedLevel < currentMaxLevel)
 						{
-							this._AC.playSound(this._AC.menuSelect);
-							this.clearLoopMode();
+							_AC.playSound(_AC.menuSelect);
+							clearLoopMode();
 							if(selectedLevel == -1)
 							{
 								GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("levelHighlighted", false);
 							}
 							else
 							{								
-							GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
+							GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
 							}
-							this.updateLevelListPosition(this.selectedLevel + 1);
+							updateLevelListPosition(selectedLevel + 1);
 						}
 						else
 						{
 							levelListHolder.transform.position = levelListHolder.transform.position + new Vector3(-0.15f, 0f, 0f);
-							this.buttonHeldTimeout = 0.15f;
+							buttonHeldTimeout = 0.15f;
 						}
 					}
 				}
 			}
-			if (_IN.InputPress["UP"] && !this.loadingLevelAnimation)
+			if (_IN.InputPress["UP"] && !loadingLevelAnimation)
 			{
-				this._AC.playSound(this._AC.menuSelect);
+				_AC.playSound(_AC.menuSelect);
 				Rumble.start(0f, 0f, RumbleType.UI_LIGHT, true);
-				this.buttonHeldTimeout = 0.15f;
-				if (!this.usingLevelSelect && this.eventSystem.currentSelectedGameObject == this.levelSelectDummyButton)
+				buttonHeldTimeout = 0.15f;
+				if (!usingLevelSelect && eventSystem.currentSelectedGameObject == levelSelectDummyButton)
 				{
-					this.usingLevelSelect = true;
-					if(this.selectedLevel == -1)
+					usingLevelSelect = true;
+					if(selectedLevel == -1)
 					{
 						GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("loopModeActive", true);
 						GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("levelHighlighted", true);
 					}
 					else
 					{						
-						GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", true);
+						GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", true);
 					}
-					this.levelSelectBackground.GetComponent<MeshRenderer>().material = this.levelGlowActive;
-					ParticleSystem.EmissionModule emission = this.levelSelectBackground.GetComponent<ParticleSystem>().emission;
+					levelSelectBackground.GetComponent<MeshRenderer>().material = levelGlowActive;
+					ParticleSystem.EmissionModule emission = levelSelectBackground.GetComponent<ParticleSystem>().emission;
 					emission.enabled = true;
 				}
 				else
 				{
-					if (this.usingLevelSelect)
+					if (usingLevelSelect)
 					{
 						if(selectedLevel == -1)
 						{
-							this.eventSystem.SetSelectedGameObject(this.levelSelectDummyButton);
-							this.tempLevelNum = this.selectedLevel;
+							eventSystem.SetSelectedGameObject(levelSelectDummyButton);
+							tempLevelNum = selectedLevel;
 						}
 						else
 						{
-							this._GC.replayLevel = true;
-							GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("loopModeActive", true);
-							this.tempLevelNum = this.selectedLevel;
+							_GC.replayLevel = true;
+							GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("loopModeActive", true);
+							tempLevelNum = selectedLevel;
 						}
 					}
 				}
 			}
-			if (_IN.InputPress["DOWN"] && !this.loadingLevelAnimation)
+			if (_IN.InputPress["DOWN"] && !loadingLevelAnimation)
 			{
-				this._AC.playSound(this._AC.menuSelect);
+				_AC.playSound(_AC.menuSelect);
 				Rumble.start(0f, 0f, RumbleType.UI_LIGHT, true);
-				this.buttonHeldTimeout = 0.15f;
-				if (this.usingLevelSelect)
+				buttonHeldTimeout = 0.15f;
+				if (usingLevelSelect)
 				{
-					if (this._GC.replayLevel)
+					if (_GC.replayLevel)
 					{
-						this._GC.replayLevel = false;
-						GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("loopModeActive", false);
-						this.tempLevelNum = -1;
+						_GC.replayLevel = false;
+						GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("loopModeActive", false);
+						tempLevelNum = -1;
 					}
 					else
 					{
@@ -574,42 +574,42 @@ public class MenuController : MonoBehaviour
 						{
 							levelObject = GameObject.Find("levelBtnSpeedrun");
 							levelObject.GetComponent<Animator>().SetBool("loopModeActive", false);			
-							this.tempLevelNum = -1;
+							tempLevelNum = -1;
 						}
 						else
 						{
-							levelObject = GameObject.Find("levelBtn" + this.selectedLevel);
+							levelObject = GameObject.Find("levelBtn" + selectedLevel);
 						}
 						if (levelObject)
 						{
 							levelObject.GetComponent<Animator>().SetBool("levelHighlighted", false);
 						}
-						this.usingLevelSelect = false;
-						this.levelSelectBackground.GetComponent<MeshRenderer>().material = this.levelGlowInactive;
-						ParticleSystem.EmissionModule emission = this.levelSelectBackground.GetComponent<ParticleSystem>().emission;
+						usingLevelSelect = false;
+						levelSelectBackground.GetComponent<MeshRenderer>().material = levelGlowInactive;
+						ParticleSystem.EmissionModule emission = levelSelectBackground.GetComponent<ParticleSystem>().emission;
 						emission.enabled = false;
 					}
 				}
 			}
 		}
-		if (_IN.InputPress["SELECT"] && !this.loadingLevelAnimation && !resetStatsAnim && this._GC && this._GC.mainMenuActive)
+		if (_IN.InputPress["SELECT"] && !loadingLevelAnimation && !resetStatsAnim && _GC && _GC.mainMenuActive)
 		{
-			this._AC.playSound(this._AC.menuConfirm);
+			_AC.playSound(_AC.menuConfirm);
 			Rumble.start(0.25f, 0.1f, RumbleType.UI_HEAVY, true);
-			if (this.usingLevelSelect && !this.loadingLevelAnimation)
+			if (usingLevelSelect && !loadingLevelAnimation)
 			{
 				if(selectedLevel == -1)
 				{
-					this._GC.speedrunModeEnabled = true; 							
+					_GC.speedrunModeEnabled = true; 							
 					Application.runInBackground = true;
 					selectedLevel = 0;
 				}
-				this.unloadMenuAndLoadLevel(this.selectedLevel);
+				unloadMenuAndLoadLevel(selectedLevel);
 				return;
 			}
-			if (this.eventSystem.currentSelectedGameObject == this.buttonDeleteSaveSure.gameObject)
+			if (eventSystem.currentSelectedGameObject == buttonDeleteSaveSure.gameObject)
 			{
-				this.deleteSaveButtonSureHandler(this.buttonDeleteSaveSure.value);
+				deleteSaveButtonSureHandler(buttonDeleteSaveSure.value);
 			}
 		}
 	}
@@ -619,109 +619,109 @@ public class MenuController : MonoBehaviour
 		if(_level == -1)
 		{
 			Debug.Log("Speedrun Mode Activated");
-			this._GC.speedrunModeEnabled = true; 							
+			_GC.speedrunModeEnabled = true; 							
 			Application.runInBackground = true;
 			selectedLevel = 0;
 		}
 		
-		this.loadingLevelAnimation = true;
-		this.resetStatsAnim = true;
-		this._GC.speedrunOldTime = 0f;
-		this._GC.speedrunTime = 0f;
-		this._GC.runStartLevel = _level;
-		this._GC.runDeathCount = 0;
-		this._GC.runRotateCount = 0;
-		this._AC.intensityStayedLow = true;
-		if (this._GC.conventionMode)
+		loadingLevelAnimation = true;
+		resetStatsAnim = true;
+		_GC.speedrunOldTime = 0f;
+		_GC.speedrunTime = 0f;
+		_GC.runStartLevel = _level;
+		_GC.runDeathCount = 0;
+		_GC.runRotateCount = 0;
+		_AC.intensityStayedLow = true;
+		if (_GC.conventionMode)
 		{
-			this._GC.conventionTimer = 600f;
+			_GC.conventionTimer = 600f;
 		}
-		if (this._GC.speedrunModeEnabled)
+		if (_GC.speedrunModeEnabled)
 		{
-			this._GC.textUI.GetComponent<Animator>().SetBool("speedrunMode", true);
+			_GC.textUI.GetComponent<Animator>().SetBool("speedrunMode", true);
 			GameObject.Find("textPBRotation").GetComponent<TextMesh>().text = "";
-			this._GC.speedrunTimeTracking = "0";
-			this._AC.modifyIntensity(-100);
+			_GC.speedrunTimeTracking = "0";
+			_AC.modifyIntensity(-100);
 			// Rotation PB isnt being used on the speedrun mode
 		}
 		GameOptionsManager.setCurrentLevel(_level);
-		this._GC.fadeColor = Color.white;
-		this._GC.fadeSpeed = 1f;
-		this._GC.levelFirstLoad = true;
-		base.StartCoroutine("levelZoomIn");
+		_GC.fadeColor = Color.white;
+		_GC.fadeSpeed = 1f;
+		_GC.levelFirstLoad = true;
+		StartCoroutine("levelZoomIn");
 		GameObject.Find("textTimer").GetComponent<TextMesh>().text = "";
 		GameObject.Find("textRotation").GetComponent<TextMesh>().text = "";
 		GameObject.Find("textLevelName").GetComponent<TextMesh>().text = "";
 		GameObject.Find("textDeathCount").GetComponent<TextMesh>().text = "";
 		GameObject.Find("whiteSkull").GetComponent<SpriteRenderer>().enabled = false;
-		this._GC.loadLevel(this._GC.runStartLevel);
-		this.buttonHeldTimer = Time.time + this.buttonHeldTimeout * 200f;
+		_GC.loadLevel(_GC.runStartLevel);
+		buttonHeldTimer = Time.time + buttonHeldTimeout * 200f;
 	}
 
 	public void updateLevelListPosition(int newLevel)
 	{
-		this._GC.replayLevel = false;
-		this._GC.speedrunModeEnabled = false;
-		if (this.selectedLevel == -1)
+		_GC.replayLevel = false;
+		_GC.speedrunModeEnabled = false;
+		if (selectedLevel == -1)
 		{
 			GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("levelHighlighted", false);
 		}
 		else
 		{			
-			GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
+			GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", false);
 		}
-		this.selectedLevel = Mathf.Clamp(newLevel, -1, this.currentMaxLevel);
-		if(this.selectedLevel == -1)
+		selectedLevel = Mathf.Clamp(newLevel, -1, currentMaxLevel);
+		if(selectedLevel == -1)
 		{
 			GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("levelHighlighted", true);
 			GameObject.Find("levelBtnSpeedrun").GetComponent<Animator>().SetBool("loopModeActive", true);
 		}
 		else
 		{
-			if (this._GC.demoMode && this.selectedLevel > 24)
+			if (_GC.demoMode && selectedLevel > 24)
 			{
-				this.selectedLevel = 24;
+				selectedLevel = 24;
 			}
-			GameObject.Find("levelBtn" + this.selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", true);
-			GameObject.Find("levelBtn" + this.selectedLevel + "/LoopModeText").GetComponent<Animator>().SetInteger("LanguageChoice", this.languageChoice);
+			GameObject.Find("levelBtn" + selectedLevel).GetComponent<Animator>().SetBool("levelHighlighted", true);
+			GameObject.Find("levelBtn" + selectedLevel + "/LoopModeText").GetComponent<Animator>().SetInteger("LanguageChoice", languageChoice);
 		}
-		this.selectedLevelXTarget = (float)this.selectedLevel * 3.8f;
-		this.buttonHeldTimer = Time.time + this.buttonHeldTimeout;
-		if (this.buttonHeldTimeout > 0.015f)
+		selectedLevelXTarget = selectedLevel * 3.8f;
+		buttonHeldTimer = Time.time + buttonHeldTimeout;
+		if (buttonHeldTimeout > 0.015f)
 		{
-			this.buttonHeldTimeout -= 0.01f;
+			buttonHeldTimeout -= 0.01f;
 		}
 	}
 
 	private void clearLevelList()
 	{
-		this._GC.mainMenuActive = false;
+		_GC.mainMenuActive = false;
 	}
 
 	private void generateMainLevelList()
 	{		
-		GameObject speedrunButton = UnityEngine.Object.Instantiate<GameObject>(this.levelIconSpeedrun);
+		GameObject speedrunButton = Instantiate(levelIconSpeedrun);
 		speedrunButton.name = "levelBtnSpeedrun";
-		speedrunButton.transform.SetParent(this.levelListHolder.transform);
+		speedrunButton.transform.SetParent(levelListHolder.transform);
 		speedrunButton.transform.position = new Vector3(-3.8f, 0f, 0f);
-		speedrunButton.transform.Find("LevelTimeText").GetComponent<TextMesh>().text = "Best time\n" + this._GC.formatTime(this._GC.playerStatsManager._currentStats.SpeedrunTotal);
+		speedrunButton.transform.Find("LevelTimeText").GetComponent<TextMesh>().text = "Best time\n" + _GC.formatTime(_GC.playerStatsManager._currentStats.SpeedrunTotal);
 		bool materialColorSet = false;
 		int i = 0;
-		while (i < (this._GC.demoMode ? 25 : this._GC.levelList.Count))
+		while (i < (_GC.demoMode ? 25 : _GC.levelList.Count))
 		{
-			GameObject levelButton = UnityEngine.Object.Instantiate<GameObject>(this.levelIconTemplate);
+			GameObject levelButton = Instantiate(levelIconTemplate);
 			levelButton.name = "levelBtn" + i;
-			levelButton.transform.SetParent(this.levelListHolder.transform);
-			levelButton.transform.position = new Vector3((float)i * 3.8f, 0f, 0f);
+			levelButton.transform.SetParent(levelListHolder.transform);
+			levelButton.transform.position = new Vector3(i * 3.8f, 0f, 0f);
 			if (i == 24 || i == 49 || i == 74 || i == 99)
 			{
-				levelButton.transform.Find("roundBlackBox").GetComponent<SpriteRenderer>().sprite = this.levelIconRed;
+				levelButton.transform.Find("roundBlackBox").GetComponent<SpriteRenderer>().sprite = levelIconRed;
 			}
 			if (i > 99)
 			{
-				levelButton.transform.Find("roundBlackBox").GetComponent<SpriteRenderer>().sprite = this.levelIconRainbow;
+				levelButton.transform.Find("roundBlackBox").GetComponent<SpriteRenderer>().sprite = levelIconRainbow;
 			}
-			levelButton.transform.Find("LevelTimeText").GetComponent<TextMesh>().text = "Best time\n" + this._GC.formatTime(this._GC.playerStatsManager.getLevelTime(i));
+			levelButton.transform.Find("LevelTimeText").GetComponent<TextMesh>().text = "Best time\n" + _GC.formatTime(_GC.playerStatsManager.getLevelTime(i));
 			TextMesh levelNumberText = levelButton.GetComponentInChildren<TextMesh>();
 			if (!materialColorSet)
 			{
@@ -729,125 +729,125 @@ public class MenuController : MonoBehaviour
 				materialColorSet = true;
 			}
 			Animator[] animators = levelButton.GetComponentsInChildren<Animator>();
-			if (this._GC.playerStatsManager.getStatInt(this._GC.playerStatsManager._currentStats.LevelTimesMedal, i) == 1)
+			if (_GC.playerStatsManager.getStatInt(_GC.playerStatsManager._currentStats.LevelTimesMedal, i) == 1)
 			{
 				animators[1].SetInteger("medalColor", 1);
 			}
 			else
 			{
-				if (this._GC.playerStatsManager.getStatInt(this._GC.playerStatsManager._currentStats.LevelTimesMedal, i) == 2)
+				if (_GC.playerStatsManager.getStatInt(_GC.playerStatsManager._currentStats.LevelTimesMedal, i) == 2)
 				{
 					animators[1].SetInteger("medalColor", 2);
 				}
 			}
-			if (this._GC.playerStatsManager.getStatInt(this._GC.playerStatsManager._currentStats.LevelRotationsMedal, i) == 1)
+			if (_GC.playerStatsManager.getStatInt(_GC.playerStatsManager._currentStats.LevelRotationsMedal, i) == 1)
 			{
 				animators[2].SetInteger("medalColor", 1);
 			}
-			if (this._GC.playerStatsManager.getCollectibleStat(i) == 1)
+			if (_GC.playerStatsManager.getCollectibleStat(i) == 1)
 			{
-				GameObject collectibleIcon = UnityEngine.Object.Instantiate<GameObject>(this.menuCollectibleIcon);
+				GameObject collectibleIcon = Instantiate(menuCollectibleIcon);
 				collectibleIcon.transform.parent = levelButton.transform;
 				collectibleIcon.transform.localPosition = new Vector3(0f, 1.3f, 1f);
 				collectibleIcon.transform.localScale = Vector3.one * 0.65f;
 			}
-			if (this._GC.playerStatsManager.getLevelTime(i) == 0f && i <= this.currentMaxLevel - 1 && i < 99)
+			if (_GC.playerStatsManager.getLevelTime(i) == 0f && i <= currentMaxLevel - 1 && i < 99)
 			{
-				GameObject skipToken = UnityEngine.Object.Instantiate<GameObject>(this.iconSkipToken);
-				skipToken.name = "skipToken" + this.skippedLevels;
+				GameObject skipToken = Instantiate(iconSkipToken);
+				skipToken.name = "skipToken" + skippedLevels;
 				skipToken.transform.parent = levelButton.transform;
 				skipToken.transform.localPosition = new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(-0.2f, 0.2f), -1f);
-				skipToken.transform.rotation = Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(-30, 30));
-				this.skippedLevels++;
+				skipToken.transform.rotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-30, 30));
+				skippedLevels++;
 			}
-			if (this.lockTileObject && i == this.currentMaxLevel + 1 && this.currentMaxLevel <= 99)
+			if (lockTileObject && i == currentMaxLevel + 1 && currentMaxLevel <= 99)
 			{
 				GameObject.Find("lockTile").transform.position = levelButton.transform.position + new Vector3(0f, 0f, -1f);
 			}
-			int collectibleTotal = this._GC.playerStatsManager.collectibleCount();
+			int collectibleTotal = _GC.playerStatsManager.collectibleCount();
 			if (i - 99 > collectibleTotal)
 			{
-				GameObject lockedIcon = UnityEngine.Object.Instantiate<GameObject>(this.menuCollectibleIcon);
+				GameObject lockedIcon = Instantiate(menuCollectibleIcon);
 				lockedIcon.transform.parent = levelButton.transform;
 				lockedIcon.transform.position = Vector3.zero;
 				lockedIcon.transform.localPosition = Vector3.back;
 				lockedIcon.transform.localScale = Vector3.one * 1.25f;
 			}
-			if (i > this.currentMaxLevel)
+			if (i > currentMaxLevel)
 			{
 				levelNumberText.color = new Color(0.5f, 0.5f, 0.5f);
 			}
-			string text = i.ToString();
-			if (text.Length == 1)
+			string levelNumber = i.ToString();
+			if (levelNumber.Length == 1)
 			{
-				text = "0" + text;
+				levelNumber = "0" + levelNumber;
 			}
-			levelNumberText.text = text;
+			levelNumberText.text = levelNumber;
 			i++;
 		}
-		this.tempLevelNum = -1;
-		this.updateLevelListPosition(this._GC.playerStatsManager._currentStats.CurrentLevel);
-		this.levelListHolder.transform.position = Vector3.right * 10f;
-		this.loadingLevelAnimation = false;
-		this.resetStatsAnim = false;
-		for (int j = this.skippedLevels; j < 5; j++)
+		tempLevelNum = -1;
+		updateLevelListPosition(_GC.playerStatsManager._currentStats.CurrentLevel);
+		levelListHolder.transform.position = Vector3.right * 10f;
+		loadingLevelAnimation = false;
+		resetStatsAnim = false;
+		for (int j = skippedLevels; j < 5; j++)
 		{
-			GameObject tokenIcon = UnityEngine.Object.Instantiate<GameObject>(this.iconSkipToken);
+			GameObject tokenIcon = Instantiate(iconSkipToken);
 			tokenIcon.name = "skipTokenIcon" + j;
-			tokenIcon.transform.parent = this.skipTokenText.transform;
-			tokenIcon.transform.localPosition = new Vector3(0.5f - 0.3f * (float)j, 0.75f, 0f + 0.15f * (float)j);
+			tokenIcon.transform.parent = skipTokenText.transform;
+			tokenIcon.transform.localPosition = new Vector3(0.5f - 0.3f * j, 0.75f, 0f + 0.15f * j);
 			tokenIcon.transform.localScale = Vector3.one * 0.5f;
-			tokenIcon.transform.rotation = Quaternion.Euler(0f, 0f, (float)UnityEngine.Random.Range(-10, 10));
+			tokenIcon.transform.rotation = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-10, 10));
 		}
-		this._AC.playMusic(this._AC.titleTheme, 1f, true);
-		this._GC.mainMenuActive = true;
+		_AC.playMusic(_AC.titleTheme, 1f, true);
+		_GC.mainMenuActive = true;
 	}
 
 	private IEnumerator levelZoomIn()
 	{
 		while (true)
 		{
-			this._GC.gameCamera.orthographicSize = Mathf.Lerp(this._GC.gameCamera.orthographicSize, 2f, Time.fixedDeltaTime * 2f);
+			_GC.gameCamera.orthographicSize = Mathf.Lerp(_GC.gameCamera.orthographicSize, 2f, Time.fixedDeltaTime * 2f);
 			yield return new WaitForFixedUpdate();
 		}
 	}
 
 	private void toggleAudioMute()
 	{
-		this.audioMuted =! this.audioMuted;
-		GameObject.Find("MenuVolumeControl").GetComponent<Animator>().SetBool("volumeMuted", this.audioMuted);
-		if (this.audioMuted)
+		audioMuted =! audioMuted;
+		GameObject.Find("MenuVolumeControl").GetComponent<Animator>().SetBool("volumeMuted", audioMuted);
+		if (audioMuted)
 		{
-			this._AC.updateAudioVolume(0f);
+			_AC.updateAudioVolume(0f);
 		}
 		else
 		{
-			this._AC.updateAudioVolume(this.audioVolume);
+			_AC.updateAudioVolume(audioVolume);
 		}
-		this.buttonHeldTimer = Time.time + this.buttonHeldTimeout * 2f;
+		buttonHeldTimer = Time.time + buttonHeldTimeout * 2f;
 	}
 
 	private void toggleSFXMute()
 	{
-		this.sfxMuted =! this.sfxMuted;
-		GameObject.Find("MenuSFXControl").GetComponent<Animator>().SetBool("sfxMuted", this.sfxMuted);
-		if (this.sfxMuted)
+		sfxMuted =! sfxMuted;
+		GameObject.Find("MenuSFXControl").GetComponent<Animator>().SetBool("sfxMuted", sfxMuted);
+		if (sfxMuted)
 		{
-			this._AC.updateSFXVolume(0f);
+			_AC.updateSFXVolume(0f);
 		}
 		else
 		{
-			this._AC.updateSFXVolume(this.sfxVolume);
+			_AC.updateSFXVolume(sfxVolume);
 		}
-		this.buttonHeldTimer = Time.time + this.buttonHeldTimeout * 2f;
+		buttonHeldTimer = Time.time + buttonHeldTimeout * 2f;
 	}
 
 	private void clearLoopMode()
 	{
-		if (this.tempLevelNum != -1)
+		if (tempLevelNum != -1)
 		{
-			GameObject.Find("levelBtn" + this.tempLevelNum).GetComponent<Animator>().SetBool("loopModeActive", false);
-			this.tempLevelNum = -1;
+			GameObject.Find("levelBtn" + tempLevelNum).GetComponent<Animator>().SetBool("loopModeActive", false);
+			tempLevelNum = -1;
 		}
 	}
 
@@ -858,21 +858,19 @@ public class MenuController : MonoBehaviour
 		{
 			yield return new WaitForFixedUpdate();
 		}
-		yield break;
 	}
 
 	private IEnumerator MenuShake()
 	{
-		this.menuShaking = true;
-		float originX = this.selectedLevelXTarget;
+		menuShaking = true;
+		float originX = selectedLevelXTarget;
 		for (int i = 0; i <= 4; i++)
 		{
-			this.selectedLevelXTarget = originX + (float)((i % 2 == 0) ? 0.2f : -0.2f);
+			selectedLevelXTarget = originX + ((i % 2 == 0) ? 0.2f : -0.2f);
 			yield return new WaitForSeconds(0.1f);
 		}
-		this.selectedLevelXTarget = originX;
-		this.menuShaking = false;
-		yield break;
+		selectedLevelXTarget = originX;
+		menuShaking = false;
 	}
 
 	private IEnumerator skipTokenRise(GameObject skipToken)
@@ -882,20 +880,18 @@ public class MenuController : MonoBehaviour
 			skipToken.transform.Translate(Vector3.up * 0.02f);
 			yield return new WaitForFixedUpdate();
 		}
-		yield break;
 	}
 
 	private IEnumerator moveLockTile()
 	{
-		this.movingLock = true;
-		Vector3 lockTarget = new Vector3(this.lockTileObject.transform.localPosition.x + 3.8f, this.lockTileObject.transform.localPosition.y, this.lockTileObject.transform.localPosition.z);
+		movingLock = true;
+		Vector3 lockTarget = new Vector3(lockTileObject.transform.localPosition.x + 3.8f, lockTileObject.transform.localPosition.y, lockTileObject.transform.localPosition.z);
 		for (int i = 0; i <= 30; i++)
 		{
-			this.lockTileObject.transform.localPosition = Vector3.Lerp(this.lockTileObject.transform.localPosition, lockTarget, 0.25f);
+			lockTileObject.transform.localPosition = Vector3.Lerp(lockTileObject.transform.localPosition, lockTarget, 0.25f);
 			yield return new WaitForFixedUpdate();
 		}
-		this.movingLock = false;
-		yield break;
+		movingLock = false;
 	}
 
 	public delegate void DebugLoadLevelEvent(int level);
