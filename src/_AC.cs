@@ -201,21 +201,21 @@ public class _AC : MonoBehaviour
 		soundLoopActive = new int[4];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject gameObject = new GameObject("MusicSource" + (i + 1));
-			musicSources[i] = gameObject.AddComponent<AudioSource>();
+			GameObject musicSourceObject = new GameObject("MusicSource" + (i + 1));
+			musicSources[i] = musicSourceObject.AddComponent<AudioSource>();
 			musicSources[i].loop = true;
-			gameObject.transform.parent = base.transform;
+			musicSourceObject.transform.parent = transform;
 		}
 		for (int j = 0; j < 4; j++)
 		{
-			GameObject gameObject2 = new GameObject("BeamAudioSource" + (j + 1));
-			soundLoopSources[j] = gameObject2.AddComponent<AudioSource>();
+			GameObject beamSourceObject = new GameObject("BeamAudioSource" + (j + 1));
+			soundLoopSources[j] = beamSourceObject.AddComponent<AudioSource>();
 			soundLoopSources[j].loop = true;
-			gameObject2.transform.parent = base.transform;
+			beamSourceObject.transform.parent = transform;
 		}
-		GameObject gameObject3 = new GameObject("SFXSource");
-		sfxSource = gameObject3.AddComponent<AudioSource>();
-		gameObject3.transform.parent = base.transform;
+		GameObject sfxSourceObject = new GameObject("SFXSource");
+		sfxSource = sfxSourceObject.AddComponent<AudioSource>();
+		sfxSourceObject.transform.parent = transform;
 		musicCrossfadeActive = false;
 		updateAudioVolume(GameOptionsManager.getAudioVolume());
 		updateSFXVolume(GameOptionsManager.getSFXVolume());
@@ -229,26 +229,26 @@ public class _AC : MonoBehaviour
 		}
 	}
 
-	public void updateAudioVolume(float i)
+	public void updateAudioVolume(float volume)
 	{
-		masterVolume = i / 10f * (i / 10f);
+		masterVolume = volume / 10f * (volume / 10f);
 		if (!musicCrossfadeActive)
 		{
 			musicSources[activeMusicSourceIndex].volume = masterVolume;
 			musicSources[1 - activeMusicSourceIndex].volume = 0f;
 		}
-		GameOptionsManager.setAudioVolume((int)i);
+		GameOptionsManager.setAudioVolume((int)volume);
 	}
 
-	public void updateSFXVolume(float i)
+	public void updateSFXVolume(float volume)
 	{
-		SFXVolume = i / 10f * (i / 10f);
-		GameOptionsManager.setSFXVolume((int)i);
+		SFXVolume = volume / 10f * (volume / 10f);
+		GameOptionsManager.setSFXVolume((int)volume);
 	}
 
 	public void playMusic(AudioClip clip, float fadeDuration = 1f, bool lockTime = false)
 	{
-		if (!(musicSources[activeMusicSourceIndex].clip == clip))
+		if (musicSources[activeMusicSourceIndex].clip != clip)
 		{
 			activeMusicSourceIndex = 1 - activeMusicSourceIndex;
 			musicSources[activeMusicSourceIndex].clip = clip;
@@ -377,17 +377,16 @@ public class _AC : MonoBehaviour
 
 	public int musicIntensityIndex()
 	{
-		int num = section1Music.Length;
-		int num2 = Mathf.Clamp(Mathf.FloorToInt(musicIntensity / 10), 0, num);
-		if (num2 > 2)
+		int intensityIndex = Mathf.Clamp(Mathf.FloorToInt(musicIntensity / 10), 0, section1Music.Length);
+		if (intensityIndex > 2)
 		{
-			num2--;
+			intensityIndex--;
 		}
-		if (num2 > 0)
+		if (intensityIndex > 0)
 		{
 			intensityStayedLow = false;
 		}
-		return num2;
+		return intensityIndex;
 	}
 
 	public void modifyIntensity(int value)
