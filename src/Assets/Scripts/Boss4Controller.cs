@@ -6,210 +6,208 @@ public class Boss4Controller : MonoBehaviour
 {
 	private void Start()
 	{
-		this._GC = _GC.instance;
-		this._AC = _AC.instance;
-		this._ACH = _ACH.instance;
-		this.playerObject = GameObject.FindGameObjectWithTag("Player");
-		this.bossAlive = false;
-		this.followPlayer = false;
-		this.spawnPosition = base.transform.position;
-		this.lockLeftWall = false;
-		this.lockRightWall = false;
-		this.lockBottomWall = false;
-		this.topColor = Boss4Controller.EnemyColor.red;
-		this.generateWaveColors();
-		this.bossHealth = 3;
-		this.hitCounter = 0;
-		base.StartCoroutine("bossSpawnAnimation");
+		_GC = _GC.instance;
+		_AC = _AC.instance;
+		_ACH = _ACH.instance;
+		playerObject = GameObject.FindGameObjectWithTag("Player");
+		bossAlive = false;
+		followPlayer = false;
+		spawnPosition = transform.position;
+		lockLeftWall = false;
+		lockRightWall = false;
+		lockBottomWall = false;
+		topColor = EnemyColor.red;
+		generateWaveColors();
+		bossHealth = 3;
+		hitCounter = 0;
+		StartCoroutine("bossSpawnAnimation");
 	}
 
 	private void FixedUpdate()
 	{
-		if (this.bossAlive)
+		if (bossAlive)
 		{
-			if (this.followPlayer)
+			if (followPlayer)
 			{
-				base.transform.position = new Vector3(Mathf.Clamp(base.transform.position.x - Mathf.Clamp((base.transform.position.x - this.playerObject.transform.position.x) / (15f * this.followSpeed), -4f, 4f), -16f, 16f), base.transform.position.y - ((this.followSpeed <= 1f) ? (Mathf.Sin(Time.time * 4f) / 20f) : 0f) - this.bossVertMomentum, base.transform.position.z);
+				transform.position = new Vector3(Mathf.Clamp(transform.position.x - Mathf.Clamp((transform.position.x - playerObject.transform.position.x) / (15f * followSpeed), -4f, 4f), -16f, 16f), transform.position.y - ((followSpeed <= 1f) ? (Mathf.Sin(Time.time * 4f) / 20f) : 0f) - bossVertMomentum, transform.position.z);
 			}
-			if (this.bossVertMomentum > 0f)
+			if (bossVertMomentum > 0f)
 			{
-				this.bossVertMomentum -= 0.1f;
-			}
-			else
-			{
-				this.bossVertMomentum = 0f;
-			}
-			if (this.lockLeftWall)
-			{
-				this.leftBlackWall.transform.position = Vector3.Lerp(this.leftBlackWall.transform.position, new Vector3(base.transform.position.x - 2f, base.transform.position.y - 0.75f), 0.4f);
+				bossVertMomentum -= 0.1f;
 			}
 			else
 			{
-				this.leftBlackWall.transform.position = Vector3.Lerp(this.leftBlackWall.transform.position, new Vector3(-18.5f, base.transform.position.y - 0.75f), 0.4f);
+				bossVertMomentum = 0f;
 			}
-			if (this.lockRightWall)
+			if (lockLeftWall)
 			{
-				this.rightBlackWall.transform.position = Vector3.Lerp(this.rightBlackWall.transform.position, new Vector3(base.transform.position.x + 2f, base.transform.position.y - 0.75f), 0.4f);
+				leftBlackWall.transform.position = Vector3.Lerp(leftBlackWall.transform.position, new Vector3(transform.position.x - 2f, transform.position.y - 0.75f), 0.4f);
 			}
 			else
 			{
-				this.rightBlackWall.transform.position = Vector3.Lerp(this.rightBlackWall.transform.position, new Vector3(18.5f, base.transform.position.y - 0.75f), 0.4f);
+				leftBlackWall.transform.position = Vector3.Lerp(leftBlackWall.transform.position, new Vector3(-18.5f, transform.position.y - 0.75f), 0.4f);
 			}
-			if (this.lockBottomWall)
+			if (lockRightWall)
 			{
-				this.bottomBlackWall.transform.position = Vector3.Lerp(this.bottomBlackWall.transform.position, new Vector3(base.transform.position.x, base.transform.position.y - 2f), 0.4f);
+				rightBlackWall.transform.position = Vector3.Lerp(rightBlackWall.transform.position, new Vector3(transform.position.x + 2f, transform.position.y - 0.75f), 0.4f);
+			}
+			else
+			{
+				rightBlackWall.transform.position = Vector3.Lerp(rightBlackWall.transform.position, new Vector3(18.5f, transform.position.y - 0.75f), 0.4f);
+			}
+			if (lockBottomWall)
+			{
+				bottomBlackWall.transform.position = Vector3.Lerp(bottomBlackWall.transform.position, new Vector3(transform.position.x, transform.position.y - 2f), 0.4f);
 				return;
 			}
-			this.bottomBlackWall.transform.position = Vector3.Lerp(this.bottomBlackWall.transform.position, new Vector3(base.transform.position.x, -9f), 0.4f);
+			bottomBlackWall.transform.position = Vector3.Lerp(bottomBlackWall.transform.position, new Vector3(transform.position.x, -9f), 0.4f);
 		}
 	}
 
 	public void bossHit(string hitSide)
 	{
-		base.StopCoroutine("bossGetHit");
-		base.StartCoroutine("bossGetHit");
+		StopCoroutine("bossGetHit");
+		StartCoroutine("bossGetHit");
 	}
 
 	private IEnumerator bossSpawnAnimation()
 	{
-		this._AC.playSound(this._AC.bossSpawn4);
-		base.GetComponent<Animator>().SetTrigger("startSpawnAnim");
+		_AC.playSound(_AC.bossSpawn4);
+		GetComponent<Animator>().SetTrigger("startSpawnAnim");
 		yield return new WaitForSeconds(0.5f);
-		this._AC.playSound(this._AC.levelStart);
+		_AC.playSound(_AC.levelStart);
 		GameObject.Find("bossBlackSquare").GetComponentInChildren<SpriteRenderer>().enabled = true;
 		yield return new WaitForSeconds(1f);
-		this.bossAlive = true;
-		UnityEngine.Object.Destroy(base.GetComponent<Animator>());
-		base.StartCoroutine("spawnColorShield", this.bossLayers[0]);
-		base.StartCoroutine("bossAttackPattern");
-		yield break;
+		bossAlive = true;
+		Destroy(GetComponent<Animator>());
+		StartCoroutine("spawnColorShield", bossLayers[0]);
+		StartCoroutine("bossAttackPattern");
 	}
 
-	private IEnumerator spawnColorShield(Boss4Controller.EnemyColor color)
+	private IEnumerator spawnColorShield(EnemyColor color)
 	{
-		this._AC.playSound(this._AC.bossBounce);
-		this.leftColor = color;
-		this.rightColor = color;
-		this.bottomColor = color;
-		this.topColor = color;
-		this.colorShield = UnityEngine.Object.Instantiate<GameObject>(this.bossColorShield, base.transform.position, Quaternion.identity);
-		this.colorShield.transform.parent = base.transform;
-		this.colorShield.transform.localScale = Vector3.one * 2f;
+		_AC.playSound(_AC.bossBounce);
+		leftColor = color;
+		rightColor = color;
+		bottomColor = color;
+		topColor = color;
+		colorShield = Instantiate(bossColorShield, transform.position, Quaternion.identity);
+		colorShield.transform.parent = transform;
+		colorShield.transform.localScale = Vector3.one * 2f;
 		switch (color)
 		{
-		case Boss4Controller.EnemyColor.red:
-			this.colorShield.transform.GetComponent<Renderer>().material = this._GC.redTexture;
-			if (this._GC.colorBlindMode)
+		case EnemyColor.red:
+			colorShield.transform.GetComponent<Renderer>().material = _GC.redTexture;
+			if (_GC.colorBlindMode)
 			{
-				this.colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = this._GC.CB_redTexture;
+				colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = _GC.CB_redTexture;
 			}
 			break;
-		case Boss4Controller.EnemyColor.blue:
-			this.colorShield.transform.GetComponent<Renderer>().material = this._GC.blueTexture;
-			if (this._GC.colorBlindMode)
+		case EnemyColor.blue:
+			colorShield.transform.GetComponent<Renderer>().material = _GC.blueTexture;
+			if (_GC.colorBlindMode)
 			{
-				this.colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = this._GC.CB_blueTexture;
+				colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = _GC.CB_blueTexture;
 			}
 			break;
-		case Boss4Controller.EnemyColor.yellow:
-			this.colorShield.transform.GetComponent<Renderer>().material = this._GC.yellowTexture;
-			if (this._GC.colorBlindMode)
+		case EnemyColor.yellow:
+			colorShield.transform.GetComponent<Renderer>().material = _GC.yellowTexture;
+			if (_GC.colorBlindMode)
 			{
-				this.colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = this._GC.CB_yellowTexture;
+				colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = _GC.CB_yellowTexture;
 			}
 			break;
-		case Boss4Controller.EnemyColor.green:
-			this.colorShield.transform.GetComponent<Renderer>().material = this._GC.greenTexture;
-			if (this._GC.colorBlindMode)
+		case EnemyColor.green:
+			colorShield.transform.GetComponent<Renderer>().material = _GC.greenTexture;
+			if (_GC.colorBlindMode)
 			{
-				this.colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = this._GC.CB_greenTexture;
+				colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material = _GC.CB_greenTexture;
 			}
 			break;
 		}
-		if (this._GC.colorBlindMode)
+		if (_GC.colorBlindMode)
 		{
-			this.colorShield.transform.Find("CBTexture").GetComponent<MeshRenderer>().enabled = true;
-			this.colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material.mainTextureScale = new Vector2(5f, 5f);
+			colorShield.transform.Find("CBTexture").GetComponent<MeshRenderer>().enabled = true;
+			colorShield.transform.Find("CBTexture").GetComponent<Renderer>().material.mainTextureScale = new Vector2(5f, 5f);
 		}
-		while (this.colorShield.transform.localScale.x < 2.95f)
+		while (colorShield.transform.localScale.x < 2.95f)
 		{
-			this.colorShield.transform.localScale = Vector3.Lerp(this.colorShield.transform.localScale, Vector3.one * 3f, 0.15f);
+			colorShield.transform.localScale = Vector3.Lerp(colorShield.transform.localScale, Vector3.one * 3f, 0.15f);
 			yield return new WaitForFixedUpdate();
 		}
-		this.colorShield.transform.localScale = Vector3.one * 3f;
-		yield break;
+		colorShield.transform.localScale = Vector3.one * 3f;
 	}
 
 	private IEnumerator bossAttackPattern()
 	{
-		for (;;)
+		while (true)
 		{
-			this.followPlayer = true;
+			followPlayer = true;
 			yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 2.75f));
-			this.followPlayer = false;
-			GameObject bossChargeParticlesGO = UnityEngine.Object.Instantiate<GameObject>(this.bossChargeParticles);
-			bossChargeParticlesGO.transform.parent = base.transform;
+			followPlayer = false;
+			GameObject bossChargeParticlesGO = Instantiate(bossChargeParticles);
+			bossChargeParticlesGO.transform.parent = transform;
 			bossChargeParticlesGO.transform.localPosition = new Vector3(0f, 0f, 2f);
-			UnityEngine.Object.Destroy(bossChargeParticlesGO, 2.25f);
+			Destroy(bossChargeParticlesGO, 2.25f);
 			yield return new WaitForSeconds(0.15f);
-			this._AC.playSound(this._AC.bossStomp);
+			_AC.playSound(_AC.bossStomp);
 			for (int i = 0; i <= 20; i++)
 			{
-				base.transform.Translate(0f, 0.025f, 0f);
+				transform.Translate(0f, 0.025f, 0f);
 				yield return new WaitForFixedUpdate();
 				if (i == 0)
 				{
-					this.lockRightWall = true;
+					lockRightWall = true;
 				}
 				if (i == 10)
 				{
-					this.lockLeftWall = true;
+					lockLeftWall = true;
 				}
 			}
-			while (base.transform.position.y > -8.25f)
+			while (transform.position.y > -8.25f)
 			{
-				base.transform.position = new Vector3(base.transform.position.x, Mathf.Clamp(base.transform.position.y - 1.5f, -8.25f, 100f), 0f);
+				transform.position = new Vector3(transform.position.x, Mathf.Clamp(transform.position.y - 1.5f, -8.25f, 100f), 0f);
 				yield return new WaitForFixedUpdate();
 			}
-			base.transform.position = new Vector3(base.transform.position.x, -8.25f, base.transform.position.z);
-			this._GC.cameraShake = 0.25f;
-			GameObject bossStompParticlesGO = UnityEngine.Object.Instantiate<GameObject>(this.bossStompParticles);
-			bossStompParticlesGO.transform.parent = base.transform;
-			bossStompParticlesGO.transform.position = base.transform.position - new Vector3(0f, 1f, 0f);
-			UnityEngine.Object.Destroy(bossStompParticlesGO, 3f);
-			base.transform.localScale = new Vector3(0.9f, 1.05f, 1f);
+			transform.position = new Vector3(transform.position.x, -8.25f, transform.position.z);
+			_GC.cameraShake = 0.25f;
+			GameObject bossStompParticlesGO = Instantiate(bossStompParticles);
+			bossStompParticlesGO.transform.parent = transform;
+			bossStompParticlesGO.transform.position = transform.position - new Vector3(0f, 1f, 0f);
+			Destroy(bossStompParticlesGO, 3f);
+			transform.localScale = new Vector3(0.9f, 1.05f, 1f);
 			yield return new WaitForFixedUpdate();
-			base.transform.localScale = Vector3.one;
+			transform.localScale = Vector3.one;
 			for (int i = 0; i < 5; i++)
 			{
-				base.transform.Translate(0f, 1 / (i + 1) * 1.5f, 0f);
+				transform.Translate(0f, 1 / (i + 1) * 1.5f, 0f);
 				yield return new WaitForFixedUpdate();
 			}
 			yield return new WaitForSeconds(0.75f);
-			this._AC.playSound(this._AC.bossWall);
-			this.lockRightWall = false;
-			this.lockLeftWall = false;
+			_AC.playSound(_AC.bossWall);
+			lockRightWall = false;
+			lockLeftWall = false;
 			yield return new WaitForSeconds(0.1f);
-			this.checkSweepHitboxHoriz();
-			this._GC.cameraShake = 0.3f;
+			checkSweepHitboxHoriz();
+			_GC.cameraShake = 0.3f;
 			yield return new WaitForSeconds(1.5f);
-			this.lockLeftWall = true;
-			this.lockRightWall = true;
+			lockLeftWall = true;
+			lockRightWall = true;
 			yield return new WaitForSeconds(0.1f);
-			this.checkSweepHitboxHoriz();
+			checkSweepHitboxHoriz();
 			yield return new WaitForSeconds(0.75f);
 			for (int i = 0; i < 10; i++)
 			{
-				base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - (base.transform.position.y - this.spawnPosition.y) / 4f, base.transform.position.z);
+				transform.position = new Vector3(transform.position.x, transform.position.y - (transform.position.y - spawnPosition.y) / 4f, transform.position.z);
 				yield return new WaitForFixedUpdate();
 			}
 			yield return new WaitForSeconds(0.75f);
-			this._AC.playSound(this._AC.bossWall);
-			this.lockRightWall = false;
-			this.lockLeftWall = false;
+			_AC.playSound(_AC.bossWall);
+			lockRightWall = false;
+			lockLeftWall = false;
 			yield return new WaitForSeconds(0.1f);
-			this.checkSweepHitboxHoriz();
-			this._GC.cameraShake = 0.3f;
+			checkSweepHitboxHoriz();
+			_GC.cameraShake = 0.3f;
 			yield return new WaitForSeconds(0.5f);
 		}
 	}
@@ -217,87 +215,85 @@ public class Boss4Controller : MonoBehaviour
 	private IEnumerator bossAttackEnrage()
 	{
 		yield return new WaitForSeconds(1f);
-		base.GetComponent<BoxCollider2D>().enabled = true;
+		GetComponent<BoxCollider2D>().enabled = true;
 		for (int j = 0; j < 5; j++)
 		{
-			this.lockBottomWall = true;
-			this.followPlayer = true;
-			this.followSpeed = 4f;
-			this._AC.playSound(this._AC.bossCrush);
-			int i;
-			for (i = 0; i < 30; i++)
+			lockBottomWall = true;
+			followPlayer = true;
+			followSpeed = 4f;
+			_AC.playSound(_AC.bossCrush);
+			for (int i = 0; i < 30; i++)
 			{
 				if (i > 8 && i < 20)
 				{
-					base.transform.Translate(new Vector3(0f, 0.1f, 0f));
+					transform.Translate(new Vector3(0f, 0.1f, 0f));
 				}
 				yield return new WaitForFixedUpdate();
 			}
-			this.checkSweepHitboxVert();
-			this.lockBottomWall = false;
-			this.followPlayer = false;
-			for (i = 0; i < 4; i++)
+			checkSweepHitboxVert();
+			lockBottomWall = false;
+			followPlayer = false;
+			for (int i = 0; i < 4; i++)
 			{
-				base.transform.Translate(new Vector3(0f, -0.2f, 0f));
+				transform.Translate(new Vector3(0f, -0.2f, 0f));
 				yield return new WaitForFixedUpdate();
 			}
-			GameObject shockwaveSpawnerGO = UnityEngine.Object.Instantiate<GameObject>(this.shockwaveSpawner);
+			GameObject shockwaveSpawnerGO = Instantiate(shockwaveSpawner);
 			shockwaveSpawnerGO.transform.parent = GameObject.Find("GameController").transform;
-			shockwaveSpawnerGO.transform.position = new Vector3(base.transform.position.x, -9f, 0f);
-			UnityEngine.Object.Destroy(shockwaveSpawnerGO, 7.5f);
-			this.checkSweepHitboxVert();
-			this._GC.cameraShake = 0.3f;
+			shockwaveSpawnerGO.transform.position = new Vector3(transform.position.x, -9f, 0f);
+			Destroy(shockwaveSpawnerGO, 7.5f);
+			checkSweepHitboxVert();
+			_GC.cameraShake = 0.3f;
 			yield return new WaitForSeconds(1f);
 		}
 		yield return new WaitForSeconds(0.5f);
-		this.followSpeed = 1f;
-		base.StartCoroutine("bossAttackPattern");
-		yield break;
+		followSpeed = 1f;
+		StartCoroutine("bossAttackPattern");
 	}
 
 	private IEnumerator bossGetHit()
 	{
-		this.followPlayer = false;
-		this.lockLeftWall = (this.lockRightWall = true);
-		this.lockBottomWall = false;
-		this.followSpeed = 1f;
-		UnityEngine.Object.Destroy(this.colorShield);
-		this._AC.playSound(this._AC.bossBonk);
-		GameObject bossHitParticlesGO = UnityEngine.Object.Instantiate<GameObject>(this.bossHitParticles, base.transform.position + new Vector3(0f, 0f, 5f), Quaternion.identity);
-		switch (this.bossLayers[this.hitCounter])
+		followPlayer = false;
+		lockLeftWall = lockRightWall = true;
+		lockBottomWall = false;
+		followSpeed = 1f;
+		Destroy(colorShield);
+		_AC.playSound(_AC.bossBonk);
+		GameObject bossHitParticlesGO = Instantiate(bossHitParticles, transform.position + new Vector3(0f, 0f, 5f), Quaternion.identity);
+		switch (bossLayers[hitCounter])
 		{
-		case Boss4Controller.EnemyColor.red:
-			bossHitParticlesGO.GetComponent<Renderer>().material = (this._GC.colorBlindMode ? this._GC.CB_redParticle : _GC.redParticle);
+		case EnemyColor.red:
+			bossHitParticlesGO.GetComponent<Renderer>().material = (_GC.colorBlindMode ? _GC.CB_redParticle : _GC.redParticle);
 			break;
-		case Boss4Controller.EnemyColor.blue:
-			bossHitParticlesGO.GetComponent<Renderer>().material = (this._GC.colorBlindMode ? this._GC.CB_blueParticle : _GC.blueParticle);
+		case EnemyColor.blue:
+			bossHitParticlesGO.GetComponent<Renderer>().material = (_GC.colorBlindMode ? _GC.CB_blueParticle : _GC.blueParticle);
 			break;
-		case Boss4Controller.EnemyColor.green:
-			bossHitParticlesGO.GetComponent<Renderer>().material = (this._GC.colorBlindMode ? this._GC.CB_greenParticle : _GC.greenParticle);
+		case EnemyColor.green:
+			bossHitParticlesGO.GetComponent<Renderer>().material = (_GC.colorBlindMode ? _GC.CB_greenParticle : _GC.greenParticle);
 			break;
-		case Boss4Controller.EnemyColor.yellow:
-			bossHitParticlesGO.GetComponent<Renderer>().material = (this._GC.colorBlindMode ? this._GC.CB_yellowParticle : _GC.yellowParticle);
+		case EnemyColor.yellow:
+			bossHitParticlesGO.GetComponent<Renderer>().material = (_GC.colorBlindMode ? _GC.CB_yellowParticle : _GC.yellowParticle);
 			break;
 		}
-		UnityEngine.Object.Destroy(bossHitParticlesGO, 7f);
-		this.hitCounter++;
-		base.StopCoroutine("bossAttackPattern");
-		base.StopCoroutine("bossAttackEnrage");
-		if (this.hitCounter == 5)
+		Destroy(bossHitParticlesGO, 7f);
+		hitCounter++;
+		StopCoroutine("bossAttackPattern");
+		StopCoroutine("bossAttackEnrage");
+		if (hitCounter == 5)
 		{
-			base.GetComponent<BoxCollider2D>().enabled = false;
-			this.bossHealth--;
-			this._AC.playBossHit();
-			if (this.bossHealth == 0)
+			GetComponent<BoxCollider2D>().enabled = false;
+			bossHealth--;
+			_AC.playBossHit();
+			if (bossHealth == 0)
 			{
-				this._AC.playSound(this._AC.bossDie);
-				this.dumbTurretScripts = UnityEngine.Object.FindObjectsOfType<DumbTurretController>();
-				foreach (DumbTurretController dumbTurretController in this.dumbTurretScripts)
+				_AC.playSound(_AC.bossDie);
+				dumbTurretScripts = FindObjectsOfType<DumbTurretController>();
+				foreach (DumbTurretController turret in dumbTurretScripts)
 				{
-					dumbTurretController.setFireInterval(500f);
-					dumbTurretController.resetShootTimer();
+					turret.setFireInterval(500f);
+					turret.resetShootTimer();
 				}
-				base.StartCoroutine("bossDeathAnimation");
+				StartCoroutine("bossDeathAnimation");
 				for (int i = 0; i < 60; i++)
 				{
 					if (i == 30)
@@ -308,25 +304,25 @@ public class Boss4Controller : MonoBehaviour
 							projectiles[j].GetComponent<DumbProjectileController>().killProjectile(projectiles[j].transform.position);
 						}
 					}
-					base.transform.position -= (base.transform.position - this.spawnPosition) / 20f;
+					transform.position -= (transform.position - spawnPosition) / 20f;
 					yield return new WaitForFixedUpdate();
 				}
 				yield break;
 			}
-			if (this.bossHealth == 2)
+			if (bossHealth == 2)
 			{
-				base.StartCoroutine("initiatePhase1");
+				StartCoroutine("initiatePhase1");
 			}
-			if (this.bossHealth == 1)
+			if (bossHealth == 1)
 			{
-				this.dumbTurretScripts = UnityEngine.Object.FindObjectsOfType<DumbTurretController>();
-				foreach (DumbTurretController dumbTurretController2 in this.dumbTurretScripts)
+				dumbTurretScripts = FindObjectsOfType<DumbTurretController>();
+				foreach (DumbTurretController turret in dumbTurretScripts)
 				{
-					dumbTurretController2.setFireInterval(8f);
-					dumbTurretController2.resetShootTimer();
+					turret.setFireInterval(8f);
+					turret.resetShootTimer();
 				}
 			}
-			this.lockBottomWall = (this.lockRightWall = (this.lockLeftWall = false));
+			lockBottomWall = lockRightWall = lockLeftWall = false;
 			for (int i = 0; i < 16; i++)
 			{
 				if (i % 2 == 0)
@@ -337,49 +333,47 @@ public class Boss4Controller : MonoBehaviour
 				{
 					GameObject.Find("bossBlackSquare").GetComponent<Renderer>().enabled = true;
 				}
-				base.transform.position -= (base.transform.position - this.spawnPosition) / 5f;
+				transform.position -= (transform.position - spawnPosition) / 5f;
 				yield return new WaitForFixedUpdate();
-				this.hitCounter = 0;
+				hitCounter = 0;
 			}
-			this.generateWaveColors();
-			base.StartCoroutine("spawnColorShield", this.bossLayers[this.hitCounter]);
-			base.StartCoroutine("bossAttackEnrage");
+			generateWaveColors();
+			StartCoroutine("spawnColorShield", bossLayers[hitCounter]);
+			StartCoroutine("bossAttackEnrage");
 			yield break;
 		}
 		yield return new WaitForSeconds(0.2f);
-		base.StartCoroutine("spawnColorShield", this.bossLayers[this.hitCounter]);
+		StartCoroutine("spawnColorShield", bossLayers[hitCounter]);
 		yield return new WaitForSeconds(1.5f);
 		for (int i = 0; i < 15; i++)
 		{
-			base.transform.position -= (base.transform.position - this.spawnPosition) / 5f;
+			transform.position -= (transform.position - spawnPosition) / 5f;
 			yield return new WaitForFixedUpdate();
-			base.GetComponent<BoxCollider2D>().enabled = true;
-			this.hitCounter = 0;
+			GetComponent<BoxCollider2D>().enabled = true;
+			hitCounter = 0;
 		}
-		base.StartCoroutine("bossAttackPattern");
-		yield break;
+		StartCoroutine("bossAttackPattern");
 	}
 
 	private IEnumerator initiatePhase1()
 	{
-		while (this.phase1GroundLeft.transform.position.y > -17f)
+		while (phase1GroundLeft.transform.position.y > -17f)
 		{
-			this.phase1GroundLeft.transform.Translate(new Vector3(0f, -0.05f, 0f));
-			this.phase1GroundRight.transform.Translate(new Vector3(0f, -0.05f, 0f));
+			phase1GroundLeft.transform.Translate(new Vector3(0f, -0.05f, 0f));
+			phase1GroundRight.transform.Translate(new Vector3(0f, -0.05f, 0f));
 			yield return new WaitForFixedUpdate();
 		}
-		yield break;
 	}
 
 	private IEnumerator bossDeathAnimation()
 	{
-		this.bossAlive = false;
-		this._ACH.UnlockAchievement(_ACH.AchievementKey.TRIUMPH);
-		this._AC.modifyIntensity(-100);
-		this._AC.playMusic(this._AC.bossMusicCalm, 5f, true);
-		this.leftBlackWall.transform.position = (this.rightBlackWall.transform.position = (this.bottomBlackWall.transform.position = new Vector2(100f, 100f)));
-		GameObject bossDefeatParticlesGO = UnityEngine.Object.Instantiate<GameObject>(this.bossDefeatParticles);
-		bossDefeatParticlesGO.transform.parent = base.transform;
+		bossAlive = false;
+		_ACH.UnlockAchievement(_ACH.AchievementKey.TRIUMPH);
+		_AC.modifyIntensity(-100);
+		_AC.playMusic(_AC.bossMusicCalm, 5f, true);
+		leftBlackWall.transform.position = rightBlackWall.transform.position = bottomBlackWall.transform.position = new Vector2(100f, 100f);
+		GameObject bossDefeatParticlesGO = Instantiate(bossDefeatParticles);
+		bossDefeatParticlesGO.transform.parent = transform;
 		bossDefeatParticlesGO.transform.localPosition = new Vector3(0f, 0f, -4f);
 		ParticleSystem defeatParticleSystem = bossDefeatParticlesGO.GetComponent<ParticleSystem>();
 		ParticleSystem.EmissionModule emission = defeatParticleSystem.emission;
@@ -389,13 +383,13 @@ public class Boss4Controller : MonoBehaviour
 		{
 			if (i == 60)
 			{
-				this._GC.StartCoroutine("bossDeathFade");
+				_GC.StartCoroutine("bossDeathFade");
 				ParticleSystem.MainModule main = explosionAftereffectParticles.main;
 				main.startLifetime = 7.5f;
 			}
 			if (i <= 120)
 			{
-				emission.rateOverTime = new ParticleSystem.MinMaxCurve((float)(i / 2 + 5));
+				emission.rateOverTime = new ParticleSystem.MinMaxCurve(i / 2 + 5);
 			}
 			else
 			{
@@ -403,23 +397,23 @@ public class Boss4Controller : MonoBehaviour
 			}
 			if (i > 60)
 			{
-				base.transform.Translate(new Vector3(0f, -0.0005f * (float)(i - 60), 0f));
+				transform.Translate(new Vector3(0f, -0.0005f * (i - 60), 0f));
 			}
 			yield return new WaitForFixedUpdate();
 		}
-		bossDefeatParticlesGO.transform.parent = base.transform.parent;
-		UnityEngine.Object.Destroy(bossDefeatParticlesGO, 10f);
-		foreach (Transform child in base.transform)
+		bossDefeatParticlesGO.transform.parent = transform.parent;
+		Destroy(bossDefeatParticlesGO, 10f);
+		foreach (Transform child in transform)
 		{
 			if (child != this)
 			{
-				UnityEngine.Object.Destroy(child.gameObject);
+				Destroy(child.gameObject);
 			}
 		}
-		base.transform.position = new Vector3(0f, base.transform.position.y, 0f);
+		transform.position = new Vector3(0f, transform.position.y, 0f);
 		GameObject playerGoalGO = GameObject.Find("PlayerGoal");
-		playerGoalGO.transform.position = base.transform.position;
-		GameObject goalShineGO = UnityEngine.Object.Instantiate<GameObject>(this.goalShine);
+		playerGoalGO.transform.position = transform.position;
+		GameObject goalShineGO = Instantiate(goalShine);
 		goalShineGO.transform.parent = playerGoalGO.transform;
 		goalShineGO.transform.localPosition = Vector3.zero;
 		while (playerGoalGO.transform.position.y > -9f)
@@ -428,7 +422,6 @@ public class Boss4Controller : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 		playerGoalGO.transform.position = new Vector3(0f, -9f, 0f);
-		yield break;
 	}
 
 	private void generateWaveColors()
@@ -444,16 +437,16 @@ public class Boss4Controller : MonoBehaviour
 			switch (colorIndex)
 			{
 			case 0:
-				this.bossLayers[i] = Boss4Controller.EnemyColor.red;
+				bossLayers[i] = EnemyColor.red;
 				break;
 			case 1:
-				this.bossLayers[i] = Boss4Controller.EnemyColor.blue;
+				bossLayers[i] = EnemyColor.blue;
 				break;
 			case 2:
-				this.bossLayers[i] = Boss4Controller.EnemyColor.yellow;
+				bossLayers[i] = EnemyColor.yellow;
 				break;
 			case 3:
-				this.bossLayers[i] = Boss4Controller.EnemyColor.green;
+				bossLayers[i] = EnemyColor.green;
 				break;
 			}
 		}
@@ -461,17 +454,17 @@ public class Boss4Controller : MonoBehaviour
 
 	private void checkSweepHitboxHoriz()
 	{
-		if (this.playerObject.transform.position.y > base.transform.position.y - 2.5f && this.playerObject.transform.position.y < base.transform.position.y + 0.5f)
+		if (playerObject.transform.position.y > transform.position.y - 2.5f && playerObject.transform.position.y < transform.position.y + 0.5f)
 		{
-			this.playerObject.GetComponent<PlayerController>().playerDie();
+			playerObject.GetComponent<PlayerController>().playerDie();
 		}
 	}
 
 	private void checkSweepHitboxVert()
 	{
-		if (this.playerObject.transform.position.x > base.transform.position.x - 1f && this.playerObject.transform.position.x < base.transform.position.x + 1f)
+		if (playerObject.transform.position.x > transform.position.x - 1f && playerObject.transform.position.x < transform.position.x + 1f)
 		{
-			this.playerObject.GetComponent<PlayerController>().playerDie();
+			playerObject.GetComponent<PlayerController>().playerDie();
 		}
 	}
 
@@ -490,16 +483,16 @@ public class Boss4Controller : MonoBehaviour
 	private bool bossAlive;
 
 	[HideInInspector]
-	public Boss4Controller.EnemyColor topColor;
+	public EnemyColor topColor;
 
 	[HideInInspector]
-	public Boss4Controller.EnemyColor rightColor;
+	public EnemyColor rightColor;
 
 	[HideInInspector]
-	public Boss4Controller.EnemyColor bottomColor;
+	public EnemyColor bottomColor;
 
 	[HideInInspector]
-	public Boss4Controller.EnemyColor leftColor;
+	public EnemyColor leftColor;
 
 	public GameObject leftBlackWall;
 
@@ -529,7 +522,7 @@ public class Boss4Controller : MonoBehaviour
 
 	public GameObject phase1GroundRight;
 
-	private Boss4Controller.EnemyColor[] bossLayers = new Boss4Controller.EnemyColor[5];
+	private EnemyColor[] bossLayers = new EnemyColor[5];
 
 	private DumbTurretController[] dumbTurretScripts;
 
