@@ -68,11 +68,11 @@ public class LevelController : MonoBehaviour
 	private void Awake()
 	{
 		sceneName = SceneManager.GetActiveScene().name;
-		if (global::_GC.instance)
+		if (_GC.instance)
 		{
-			_GC = global::_GC.instance;
-			_AC = global::_AC.instance;
-			_ACH = global::_ACH.instance;
+			_GC = _GC.instance;
+			_AC = _AC.instance;
+			_ACH = _ACH.instance;
 
 			if (_AC)
 			{
@@ -247,7 +247,7 @@ public class LevelController : MonoBehaviour
 				//SETTINGS ARE CHECKED ONCE UPON LEVEL LOAD
 				if (_GC.levelFirstLoad)
 				{
-					float timeDifference = _GC.playerStatsManager.getSpeedrunPaceTime(_GC.playerStatsManager._currentStats.CurrentLevel);
+					float paceTime = _GC.playerStatsManager.getSpeedrunPaceTime(_GC.playerStatsManager._currentStats.CurrentLevel);
 
 					//REMOVE PB TIME
 					if (GameObject.Find("textPB").GetComponent<TextMesh>().text == "(PB)")
@@ -258,12 +258,12 @@ public class LevelController : MonoBehaviour
 					else GameObject.Find("textPB").GetComponent<TextMesh>().text = (_GC.playerStatsManager._currentStats.CurrentLevel < 10 ? "0" + _GC.playerStatsManager._currentStats.CurrentLevel : _GC.playerStatsManager._currentStats.CurrentLevel.ToString()) + "/" + (_GC.demoMode ? "24" : "99");
 
 					//PACE
-					if (timeDifference != 0f && _GC.playerStatsManager._currentStats.CurrentLevel != 0)
+					if (paceTime != 0f && _GC.playerStatsManager._currentStats.CurrentLevel != 0)
 					{
-						rotationText.text = (_GC.speedrunTime - timeDifference).ToString("F3");
+						rotationText.text = (_GC.speedrunTime - paceTime).ToString("F3");
 
 						//BEHIND IN TIME
-						if (_GC.speedrunTime > timeDifference)
+						if (_GC.speedrunTime > paceTime)
 						{
 							rotateTextMaterial.color = redTextColor;
 						}
@@ -304,7 +304,7 @@ public class LevelController : MonoBehaviour
 			}
 
 			//PLAYER INIT
-			player = GameObject.Instantiate(playerObject, GameObject.FindWithTag("PlayerStart").transform.position + (Vector3.back * 5), Quaternion.identity) as GameObject;
+			player = GameObject.Instantiate(playerObject, GameObject.FindWithTag("PlayerStart").transform.position + (Vector3.back * 5), Quaternion.identity);
 			player.transform.parent = GameObject.FindWithTag("GameController").transform;
 			player.GetComponentInChildren<SpriteRenderer>().enabled = false;
 			playerScript = player.GetComponent<PlayerController>();
@@ -561,7 +561,7 @@ public class LevelController : MonoBehaviour
 			}
 			if (skippedKey)
 			{
-				_ACH.UnlockAchievement(global::_ACH.AchievementKey.LOCKDOWN);
+				_ACH.UnlockAchievement(_ACH.AchievementKey.LOCKDOWN);
 			}
 		}
 
@@ -622,7 +622,7 @@ public class LevelController : MonoBehaviour
 		int currentLevel = _GC.playerStatsManager._currentStats.CurrentLevel;
 		if (_GC.ghostModeEnabled && playerMovementPlaybackRaw != "" && currentLevel != 24 && currentLevel != 49 && currentLevel != 74 && currentLevel != 99)
 		{
-			GameObject ghost = GameObject.Instantiate(ghostObject, playerScript.transform.position, Quaternion.identity) as GameObject;
+			GameObject ghost = GameObject.Instantiate(ghostObject, playerScript.transform.position, Quaternion.identity);
 			ghost.transform.parent = transform;
 			ghost.GetComponent<ghostController>().setGhostMovement(playerMovementPlaybackRaw.Split(","[0]));
 		}

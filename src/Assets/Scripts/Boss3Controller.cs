@@ -162,8 +162,7 @@ public class Boss3Controller : MonoBehaviour {
         _AC.playSound(_AC.levelStart);
 
         // Reveal rhythm base and waiting goal
-        var temp = GameObject.Find("bossBlackSquare").GetComponentInChildren<SpriteRenderer>();
-        temp.enabled = true;
+        GameObject.Find("bossBlackSquare").GetComponentInChildren<SpriteRenderer>().enabled = true;
 
         // Time before boss attack-start
         yield return new WaitForSeconds(3);
@@ -327,7 +326,7 @@ public class Boss3Controller : MonoBehaviour {
 				if (i > 120) {
 					explosionParticleEmissionRate.rateOverTime = new ParticleSystem.MinMaxCurve(0);
 				}else{
-					explosionParticleEmissionRate.rateOverTime = new ParticleSystem.MinMaxCurve ((int)i/2 + 5);
+					explosionParticleEmissionRate.rateOverTime = new ParticleSystem.MinMaxCurve (i/2 + 5);
 				}
 
 				// Boss Fall
@@ -376,34 +375,34 @@ public class Boss3Controller : MonoBehaviour {
 	}
 
 	private void generateBossHitParticles(string c, int r) {
-		GameObject temp = Instantiate (bossHitParticles);
-		temp.transform.position = transform.position;
-		temp.transform.eulerAngles = new Vector3 (r, 90, 0);
+		GameObject bossHitParticlesGO = Instantiate (bossHitParticles);
+		bossHitParticlesGO.transform.position = transform.position;
+		bossHitParticlesGO.transform.eulerAngles = new Vector3 (r, 90, 0);
 
-		Renderer tempcolor = temp.GetComponent<Renderer> ();
+		Renderer bossHitParticlesRenderer = bossHitParticlesGO.GetComponent<Renderer> ();
 
 		switch (c) {
 		case "red":
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_redParticle : _GC.redParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_redParticle : _GC.redParticle;
 			break;
 		case "blue":
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_blueParticle : _GC.blueParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_blueParticle : _GC.blueParticle;
 			break;
 		case "green":
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_greenParticle : _GC.greenParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_greenParticle : _GC.greenParticle;
 			break;
 		case "yellow":
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_yellowParticle : _GC.yellowParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_yellowParticle : _GC.yellowParticle;
 			break;
 		case "black":
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_blackParticle : _GC.blackParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_blackParticle : _GC.blackParticle;
 			break;
 		default:
-			tempcolor.material = _GC.colorBlindMode ? _GC.CB_redParticle : _GC.redParticle;
+			bossHitParticlesRenderer.material = _GC.colorBlindMode ? _GC.CB_redParticle : _GC.redParticle;
 			break;
 		}
 			
-		Destroy (temp, 4);
+		Destroy (bossHitParticlesGO, 4);
 	}
 
 	void loadBossSprites(){
