@@ -103,7 +103,7 @@ public class DumbTurretController : MonoBehaviour
         // Spawn in the projectile if it's not blank
         if (!shootingBlank)
         {
-            GameObject newBullet = (GameObject)Instantiate(projectileObject, transform.position + bulletOrigin, Quaternion.identity);
+            GameObject newBullet = Instantiate(projectileObject, transform.position + bulletOrigin, Quaternion.identity);
             newBullet.GetComponent<DumbProjectileController>().bulletDir = bulletDirection;
             newBullet.transform.parent = GameObject.Find("GameController").transform;
         }

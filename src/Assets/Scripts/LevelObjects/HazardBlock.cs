@@ -145,7 +145,7 @@ public class HazardBlock : MonoBehaviour {
             if(!isPlayerInside){
                 if( objCollider.bounds.Intersects(levelController.playerScript.bounds3D) && 
                     blockAlpha.a < 0.6f && currentVelocity.y > 0 && 
-                    levelController.playerScript.edgeColors.bottom.ToString() == hazardColorString){
+                    levelController.playerScript.edgeColors.bottom == hazardColorString){
                     Debug.Log("Platform moved inside player "+transform.name);
 
                     float blockTopPos = transform.position.y + objCollider.bounds.extents.y;

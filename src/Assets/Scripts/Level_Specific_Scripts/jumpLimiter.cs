@@ -17,7 +17,7 @@ public class jumpLimiter : MonoBehaviour
 	public void triggerRotation ()
 	{
 		jumpLimit--;
-		GameObject countdownAlertTemp = (GameObject)Instantiate (countdownAlert, playerScript.transform.position, Quaternion.identity);
+		GameObject countdownAlertTemp = Instantiate (countdownAlert, playerScript.transform.position, Quaternion.identity);
 		countdownAlertTemp.GetComponent<TextMesh> ().text = jumpLimit.ToString ();
 		Destroy (countdownAlertTemp, 1f);
 

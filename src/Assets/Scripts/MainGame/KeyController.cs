@@ -21,10 +21,10 @@ public class KeyController : MonoBehaviour
 
     void FixedUpdate() {
         // Spin the key
-        if(!!keySprite) {
+        if(keySprite) {
             keySprite.transform.eulerAngles += new Vector3(0, 0, 0.8f);
         }
-        if(!!keyGlow) {
+        if(keyGlow) {
             keyGlow.transform.eulerAngles += new Vector3(0, 0, -0.3f);
         }
     }
@@ -47,8 +47,8 @@ public class KeyController : MonoBehaviour
         emission = explosionParticles.emission;
         emission.rateOverTime = new ParticleSystem.MinMaxCurve(0);
         while(keyGlow.transform.localScale.x > 0.2f) {
-            float num = keyGlow.transform.localScale.x - 0.05f;
-            keyGlow.transform.localScale = new Vector3(num, num, 1);
+            float scale = keyGlow.transform.localScale.x - 0.05f;
+            keyGlow.transform.localScale = new Vector3(scale, scale, 1);
             yield return new WaitForFixedUpdate();
         }
         GameObject.Destroy(keyGlow);

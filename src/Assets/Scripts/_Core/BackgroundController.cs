@@ -32,12 +32,12 @@ public class BackgroundController : MonoBehaviour {
 		backgroundTile.transform.localScale = Vector3.one;
 		backgroundTile.transform.position -= new Vector3(fieldWidth/2,fieldHeight/2,0);
 
-        GameObject g = (GameObject)Instantiate(whiteGradient,new Vector3(17.5f * (Random.Range(0f,1) > 0.5f ? 1 : -1),10 * (Random.Range(0f,1) > 0.5f ? 1 : -1),30), Quaternion.identity);
+        GameObject g = Instantiate(whiteGradient,new Vector3(17.5f * (Random.Range(0f,1) > 0.5f ? 1 : -1),10 * (Random.Range(0f,1) > 0.5f ? 1 : -1),30), Quaternion.identity);
         g.transform.parent = transform;
         g.GetComponent<SpriteRenderer>().color = secondary;
 
         if (Random.Range(0f,1f) > 0.1f) {
-            GameObject g2 = (GameObject)Instantiate(whiteGradient,new Vector3(17.5f * (Random.Range(0f,1) > 0.5f ? 1 : -1),10 * (Random.Range(0f,1) > 0.5f ? 1 : -1),30), Quaternion.identity);
+            GameObject g2 = Instantiate(whiteGradient,new Vector3(17.5f * (Random.Range(0f,1) > 0.5f ? 1 : -1),10 * (Random.Range(0f,1) > 0.5f ? 1 : -1),30), Quaternion.identity);
             if (g.transform.position == g2.transform.position) {
                 g2.transform.position = new Vector3(g.transform.position.x * -1f, g.transform.position.y * -1f, 30);
             }
